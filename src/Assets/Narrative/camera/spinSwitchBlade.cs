@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class spinSwitchBlade : MonoBehaviour
+{
+[SerializeField]private int bladeID;
+private spinBladeScript mySwitch;
+    // Start is called before the first frame update
+    void Start()
+    {
+        mySwitch = GetComponentInParent<spinBladeScript>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    void OnCollisionEnter2D (Collision2D collision)
+    {
+        var collisionObject = collision.gameObject;
+        var collisionLayer = collisionObject.layer;
+    }
+    
+    void OnCollisionExit2D (Collision2D collision)
+    {
+        var collisionObject = collision.gameObject;
+        var collisionLayer = collisionObject.layer;
+    }
+    
+ 
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+      
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class levelList : MonoBehaviour
+{
+    public string[] sceneList;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[SelectionBase]
+public class PanelPicker : MonoBehaviour
+{
+   
+}
