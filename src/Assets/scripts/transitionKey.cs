@@ -85,6 +85,6 @@ public class transitionKey : MonoBehaviour
 
     public void enterTransitionKey()
     {
-        blackOverlay.DOScaleX(0, wipeDuration).SetEase(easeType).OnComplete(() => { transitonManagerScript.newLevelHasLoaded(); }); //reveal new level and tell playerManager to load
+        blackOverlay.DOScaleX(0, wipeDuration).SetEase(easeType).OnComplete(() => { transitonManagerScript.beginLevelLoad(); transitonManagerScript.newLevelHasLoaded(); }); //reveal new level and tell playerManager to load
     }
 }

@@ -89,7 +89,7 @@ public class transitionManager : MonoBehaviour
             {
                 hudManagerScript.hideHUD();
             }
-            else if(currentLevel.levelType == levelManager.Type.Normal && type != TransitionType.Reset)
+            else if(currentLevel.levelType == levelManager.Type.Puzzle && type != TransitionType.Reset)
             {
                 buttonHudManagerScript.hideButtons();
             }
@@ -171,7 +171,7 @@ public class transitionManager : MonoBehaviour
         {
             hudManagerScript.displayHUD();
         }
-        else if(currentLevel.levelType == levelManager.Type.Normal && currentTransitionType != TransitionType.Reset)
+        else if(currentLevel.levelType == levelManager.Type.Puzzle && currentTransitionType != TransitionType.Reset)
         {
             buttonHudManagerScript.displayButtons();
         }

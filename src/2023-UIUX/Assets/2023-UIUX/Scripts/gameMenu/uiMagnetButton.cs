@@ -31,7 +31,7 @@ public class uiMagnetButton : MonoBehaviour
     {
         if (magnetIsAwake) //if it's actually awake, reflect the magnet's state
         {
-            if (currentMagnetStateScript.currentState == MagnetState.States.BLUE) { magnetButtonSprite.color = blueColour; }
+            if (currentMagnetStateScript.currentState == MagnetState.States.Blue) { magnetButtonSprite.color = blueColour; }
             else { magnetButtonSprite.color = redColour; }
         }
     }

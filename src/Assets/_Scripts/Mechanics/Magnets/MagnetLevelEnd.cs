@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class MagnetLevelEnd : MonoBehaviour
+{
+    //pop the magnet open and make it loose for the ultra magnet
+    public void endLevel()
+    {
+        MagnetConnection connectScript = GetComponent<MagnetConnection>();
+        if (connectScript != null)
+        {
+            connectScript.DisconnectMagnet(false);
+        }
+
+        Rigidbody2D myRB = GetComponent<Rigidbody2D>();
+        myRB.isKinematic = false;
+        myRB.constraints = RigidbodyConstraints2D.None;
+    }
+}

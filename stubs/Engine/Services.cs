@@ -1,0 +1,266 @@
+// Stand-in for Unity's services and attributes: Debug, Application, Time, Screen, PlayerPrefs (a file under
+// persistentDataPath), JsonUtility (public and [SerializeField] fields, no constructor called), SceneManager,
+// ScriptableObject, Gizmos (does nothing) and the inspector attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T));
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => World.Logs.Add(message?.ToString());
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogWarning(object message) => Log(message);
+        public static void LogWarning(object message, Object context) => Log(message);
+        public static void LogError(object message) => Log(message);
+        public static void LogError(object message, Object context) => Log(message);
+        public static void LogException(Exception e) { World.Exceptions.Add(e); Log(e.ToString()); }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
+        public static void DrawRay(Vector3 a, Vector3 d) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
+    }
+
+    public static class Application
+    {
+        public static bool isPlaying { get; set; } = true;
+        public static bool isEditor => true;
+        public static string dataPath { get; set; } = Path.Combine(Path.GetTempPath(), "magnet-game", "Assets");
+        public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "magnet-game", "persistent");
+        public static bool quitRequested { get; private set; }
+        public static void Quit() => quitRequested = true;
+    }
+
+    public static class Time
+    {
+        public const float Frame = 0.02f;
+        public static float timeScale { get; set; } = 1;
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float fixedTime => time;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
+        public static float unscaledDeltaTime { get; private set; } = Frame;
+        public static float fixedDeltaTime { get; set; } = Frame;
+        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
+        public static int frameCount { get; private set; }
+        public static float timeSinceLevelLoad => time;
+        internal static bool inFixedStep;
+        static float frameDelta = Frame;
+
+        internal static void ResetClock() { timeScale = 1; time = unscaledTime = 0; frameCount = 0; fixedDeltaTime = Frame; }
+        internal static void BeginFrame()
+        {
+            frameDelta = Frame * timeScale;
+            unscaledDeltaTime = Frame;
+            time += frameDelta;
+            unscaledTime += Frame;
+            frameCount++;
+        }
+    }
+
+    public static class Screen
+    {
+        public static bool fullScreen { get; set; } = true;
+        public static int width => 1920;
+        public static int height => 1080;
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+                return values;
+            }
+        }
+        internal static void Reload() => values = null;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+        }
+    }
+
+    public static class JsonUtility
+    {
+        static IEnumerable<FieldInfo> Fields(Type t) =>
+            t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+             .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)));
+
+        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            if (obj == null) return "";
+            using var stream = new MemoryStream();
+            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint })) WriteObject(w, obj);
+            return Encoding.UTF8.GetString(stream.ToArray());
+        }
+
+        static void WriteObject(Utf8JsonWriter w, object obj)
+        {
+            w.WriteStartObject();
+            foreach (FieldInfo f in Fields(obj.GetType()))
+            {
+                w.WritePropertyName(f.Name);
+                WriteValue(w, f.GetValue(obj), f.FieldType);
+            }
+            w.WriteEndObject();
+        }
+
+        static void WriteValue(Utf8JsonWriter w, object v, Type t)
+        {
+            switch (v)
+            {
+                case bool b: w.WriteBooleanValue(b); return;
+                case string s: w.WriteStringValue(s); return;
+                case float f: w.WriteNumberValue(f); return;
+                case double d: w.WriteNumberValue(d); return;
+                case int i: w.WriteNumberValue(i); return;
+                case long l: w.WriteNumberValue(l); return;
+                case Enum e: w.WriteNumberValue(Convert.ToInt32(e)); return;
+                case IList list:
+                    w.WriteStartArray();
+                    Type item = t.IsArray ? t.GetElementType() : t.GetGenericArguments().FirstOrDefault() ?? typeof(object);
+                    foreach (object o in list) WriteValue(w, o, item);
+                    w.WriteEndArray();
+                    return;
+                case null:
+                    if (t == typeof(string)) w.WriteStringValue("");
+                    else if (t.IsArray || typeof(IList).IsAssignableFrom(t)) { w.WriteStartArray(); w.WriteEndArray(); }
+                    else { w.WriteStartObject(); w.WriteEndObject(); }
+                    return;
+                default: WriteObject(w, v); return;
+            }
+        }
+
+        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+        public static object FromJson(string json, Type type)
+        {
+            if (string.IsNullOrEmpty(json)) return null;
+            object obj = RuntimeHelpers.GetUninitializedObject(type);
+            FromJsonOverwrite(json, obj);
+            return obj;
+        }
+        public static void FromJsonOverwrite(string json, object obj)
+        {
+            using JsonDocument doc = JsonDocument.Parse(json);
+            ReadInto(doc.RootElement, obj);
+        }
+
+        static void ReadInto(JsonElement e, object obj)
+        {
+            foreach (FieldInfo f in Fields(obj.GetType()))
+                if (e.TryGetProperty(f.Name, out JsonElement v)) f.SetValue(obj, ReadValue(v, f.FieldType));
+        }
+
+        static object ReadValue(JsonElement e, Type t)
+        {
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t == typeof(string)) return e.GetString();
+            if (t == typeof(float)) return e.GetSingle();
+            if (t == typeof(double)) return e.GetDouble();
+            if (t == typeof(int)) return e.GetInt32();
+            if (t == typeof(long)) return e.GetInt64();
+            if (t.IsEnum) return Enum.ToObject(t, e.GetInt32());
+            if (t.IsArray)
+            {
+                Type item = t.GetElementType();
+                var items = e.EnumerateArray().Select(x => ReadValue(x, item)).ToArray();
+                Array arr = Array.CreateInstance(item, items.Length);
+                for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+                return arr;
+            }
+            if (typeof(IList).IsAssignableFrom(t))
+            {
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (JsonElement x in e.EnumerateArray()) list.Add(ReadValue(x, t.GetGenericArguments()[0]));
+                return list;
+            }
+            object obj = RuntimeHelpers.GetUninitializedObject(t);
+            ReadInto(e, obj);
+            return obj;
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static Matrix4x4 matrix { get; set; }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawWireCube(Vector3 c, Vector3 s) { }
+        public static void DrawCube(Vector3 c, Vector3 s) { }
+        public static void DrawWireSphere(Vector3 c, float r) { }
+        public static void DrawSphere(Vector3 c, float r) { }
+        public static void DrawIcon(Vector3 c, string name) { }
+        public static void DrawIcon(Vector3 c, string name, bool allowScaling) { }
+        public static void DrawIcon(Vector3 c, string name, bool allowScaling, Color tint) { }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex => 0;
+        public bool IsValid() => true;
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() => new Scene { name = World.activeScene };
+        public static void LoadScene(string sceneName) => World.LoadScene(sceneName);
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => World.LoadScene(sceneName);
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsNotNull(object value) { if (value == null || value is Object o && o == null) throw new AssertionException("Value was Null"); }
+        public static void IsNotNull(object value, string message) { if (value == null || value is Object o && o == null) throw new AssertionException(message); }
+        public static void IsTrue(bool c) { if (!c) throw new AssertionException("Value was False"); }
+        public static void IsTrue(bool c, string message) { if (!c) throw new AssertionException(message); }
+        public static void IsFalse(bool c) { if (c) throw new AssertionException("Value was True"); }
+        public static void AreEqual<T>(T a, T b) { if (!Equals(a, b)) throw new AssertionException($"Values are not equal: {a} {b}"); }
+    }
+    public class AssertionException : Exception { public AssertionException(string m) : base(m) { } }
+}

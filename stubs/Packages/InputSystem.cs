@@ -1,0 +1,287 @@
+// Stand-in for Unity's Input System package: action assets, maps, actions and bindings with overrides,
+// PlayerInput, callback contexts that the host builds and passes to the scripts' handlers, and interactive
+// rebinding answered by control paths that the host presses (InputSystem.Press).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.InputSystem.Interactions;
+
+namespace UnityEngine.InputSystem
+{
+    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public interface IInputInteraction { }
+
+    public struct InputBinding
+    {
+        [Flags] public enum DisplayStringOptions { DontUseShortDisplayNames = 1, DontOmitDevice = 2, DontIncludeInteractions = 4, IgnoreBindingOverrides = 8 }
+
+        public string name { get; set; }
+        public string path { get; set; }
+        public string overridePath { get; set; }
+        public string interactions { get; set; }
+        public string groups { get; set; }
+        public string effectivePath => string.IsNullOrEmpty(overridePath) ? path : overridePath;
+        public InputBinding(string path, string groups = null) { this.path = path; this.groups = groups; name = null; overridePath = null; interactions = null; }
+
+        public string ToDisplayString(DisplayStringOptions options = 0) =>
+            InputControlPath.ToHumanReadableString((options & DisplayStringOptions.IgnoreBindingOverrides) != 0 ? path : effectivePath, InputControlPath.HumanReadableStringOptions.OmitDevice);
+    }
+
+    public static class InputControlPath
+    {
+        [Flags] public enum HumanReadableStringOptions { None = 0, OmitDevice = 2, UseShortNames = 4 }
+
+        /// <summary>The control name of a path in title case: "&lt;Keyboard&gt;/leftShift" -> "Left Shift".</summary>
+        public static string ToHumanReadableString(string path, HumanReadableStringOptions options = HumanReadableStringOptions.None)
+        {
+            if (string.IsNullOrEmpty(path)) return "";
+            if (!path.Contains('/')) return path;
+            string device = path.Substring(0, path.IndexOf('/')).Trim('<', '>');
+            string control = path.Substring(path.LastIndexOf('/') + 1);
+            var words = new System.Text.StringBuilder();
+            for (int i = 0; i < control.Length; i++)
+            {
+                char c = control[i];
+                if (i > 0 && char.IsUpper(c) && !char.IsUpper(control[i - 1])) words.Append(' ');
+                words.Append(i == 0 ? char.ToUpperInvariant(c) : c);
+            }
+            string name = words.ToString();
+            return (options & HumanReadableStringOptions.OmitDevice) != 0 ? name : name + " [" + device + "]";
+        }
+    }
+
+    public class InputAction
+    {
+        readonly List<InputBinding> bindingList = new List<InputBinding>();
+        public string name { get; }
+        public InputActionMap actionMap { get; internal set; }
+        public IReadOnlyList<InputBinding> bindings => bindingList;
+        public bool enabled => actionMap != null && actionMap.enabled;
+
+        public InputAction(string name, params string[] bindingPaths)
+        {
+            this.name = name;
+            foreach (string p in bindingPaths) bindingList.Add(new InputBinding(p));
+        }
+
+        public string GetBindingDisplayString(InputBinding.DisplayStringOptions options = 0) =>
+            bindingList.Count == 0 ? "" : bindingList[0].ToDisplayString(options);
+        public string GetBindingDisplayString(int index, InputBinding.DisplayStringOptions options = 0) => bindingList[index].ToDisplayString(options);
+
+        public void ApplyBindingOverride(int index, string path)
+        {
+            InputBinding b = bindingList[index];
+            b.overridePath = path;
+            bindingList[index] = b;
+        }
+        public void RemoveBindingOverride(int index) => ApplyBindingOverride(index, null);
+        public void RemoveAllBindingOverrides() { for (int i = 0; i < bindingList.Count; i++) RemoveBindingOverride(i); }
+
+        public InputActionRebindingExtensions.RebindingOperation PerformInteractiveRebinding(int bindingIndex = -1) =>
+            new InputActionRebindingExtensions.RebindingOperation(this, bindingIndex);
+
+        public struct CallbackContext
+        {
+            readonly object value;
+            public InputActionPhase phase { get; }
+            public IInputInteraction interaction { get; }
+            public InputAction action { get; }
+            public bool started => phase == InputActionPhase.Started;
+            public bool performed => phase == InputActionPhase.Performed;
+            public bool canceled => phase == InputActionPhase.Canceled;
+
+            /// <summary>Host side: the context that PlayerInput would pass to a handler.</summary>
+            public CallbackContext(InputActionPhase phase, object value = null, IInputInteraction interaction = null, InputAction action = null)
+            {
+                this.phase = phase; this.value = value; this.interaction = interaction; this.action = action;
+            }
+            public T ReadValue<T>() where T : struct => value is T t ? t : default;
+            public bool ReadValueAsButton() => value is bool b ? b : value is float f && f > 0.5f;
+        }
+    }
+
+    public class InputActionMap
+    {
+        public string name { get; }
+        public List<InputAction> actions { get; } = new List<InputAction>();
+        public bool enabled { get; private set; }
+        public InputActionMap(string name, params InputAction[] actions)
+        {
+            this.name = name;
+            foreach (InputAction a in actions) { a.actionMap = this; this.actions.Add(a); }
+        }
+        public void Enable() => enabled = true;
+        public void Disable() => enabled = false;
+        public InputAction FindAction(string actionName) => actions.FirstOrDefault(a => a.name == actionName);
+    }
+
+    public class InputActionAsset : ScriptableObject
+    {
+        public List<InputActionMap> actionMaps { get; } = new List<InputActionMap>();
+        public bool enabled => actionMaps.Any(m => m.enabled);
+        public static InputActionAsset Create(params InputActionMap[] maps)
+        {
+            var asset = CreateInstance<InputActionAsset>();
+            asset.actionMaps.AddRange(maps);
+            return asset;
+        }
+        public void Enable() { foreach (InputActionMap m in actionMaps) m.Enable(); }
+        public void Disable() { foreach (InputActionMap m in actionMaps) m.Disable(); }
+        public InputActionMap FindActionMap(string name) => actionMaps.FirstOrDefault(m => m.name == name);
+        public InputAction FindAction(string name)
+        {
+            string[] parts = name.Split('/');
+            return parts.Length == 2 ? FindActionMap(parts[0])?.FindAction(parts[1]) : actionMaps.Select(m => m.FindAction(name)).FirstOrDefault(a => a != null);
+        }
+        public InputAction this[string name] => FindAction(name);
+
+        class Override { public string action { get; set; } public int index { get; set; } public string path { get; set; } }
+        class Overrides { public List<Override> bindings { get; set; } = new List<Override>(); }
+
+        public string SaveBindingOverridesAsJson()
+        {
+            var all = new Overrides();
+            foreach (InputActionMap m in actionMaps)
+                foreach (InputAction a in m.actions)
+                    for (int i = 0; i < a.bindings.Count; i++)
+                        if (!string.IsNullOrEmpty(a.bindings[i].overridePath))
+                            all.bindings.Add(new Override { action = m.name + "/" + a.name, index = i, path = a.bindings[i].overridePath });
+            return JsonSerializer.Serialize(all);
+        }
+        public void LoadBindingOverridesFromJson(string json, bool removeExisting = true)
+        {
+            if (removeExisting) foreach (InputAction a in actionMaps.SelectMany(m => m.actions)) a.RemoveAllBindingOverrides();
+            foreach (Override o in JsonSerializer.Deserialize<Overrides>(json).bindings)
+            {
+                InputAction a = FindAction(o.action);
+                if (a != null && o.index < a.bindings.Count) a.ApplyBindingOverride(o.index, o.path);
+            }
+        }
+    }
+
+    public class InputActionReference : ScriptableObject
+    {
+        public InputAction action { get; private set; }
+        public static InputActionReference Create(InputAction action)
+        {
+            var r = CreateInstance<InputActionReference>();
+            r.action = action;
+            r.name = action?.name;
+            return r;
+        }
+    }
+
+    public class PlayerInput : MonoBehaviour
+    {
+        public InputActionAsset actions { get; set; }
+        public string currentControlScheme { get; set; } = "Keyboard";
+        public string defaultActionMap { get; set; }
+        public InputActionMap currentActionMap { get; private set; }
+        void OnEnable() { if (actions != null && currentActionMap == null && defaultActionMap != null) SwitchCurrentActionMap(defaultActionMap); }
+        public void SwitchCurrentActionMap(string mapName)
+        {
+            currentActionMap?.Disable();
+            currentActionMap = actions.FindActionMap(mapName);
+            currentActionMap?.Enable();
+        }
+        public void ActivateInput() => currentActionMap?.Enable();
+        public void DeactivateInput() => currentActionMap?.Disable();
+    }
+
+    public class InputSettings
+    {
+        public float defaultHoldTime { get; set; } = 0.4f;
+        public float defaultTapTime { get; set; } = 0.2f;
+    }
+
+    public static class InputSystem
+    {
+        public static InputSettings settings { get; set; } = new InputSettings();
+        internal static readonly List<InputActionRebindingExtensions.RebindingOperation> listening = new List<InputActionRebindingExtensions.RebindingOperation>();
+
+        /// <summary>Host side: a control is pressed (answers any rebinding that is listening).</summary>
+        public static void Press(string controlPath)
+        {
+            foreach (var op in listening.ToArray()) op.Offer(controlPath);
+        }
+    }
+
+    public static class InputActionRebindingExtensions
+    {
+        public sealed class RebindingOperation : IDisposable
+        {
+            readonly List<string> mustMatch = new List<string>(), excluded = new List<string>(), cancelers = new List<string>();
+            Action<RebindingOperation> onComplete, onCancel;
+            float waitForAnother;
+            int bindingIndex;
+
+            public InputAction action { get; private set; }
+            public bool started { get; private set; }
+            public bool completed { get; private set; }
+            public bool canceled { get; private set; }
+            public string selectedControl { get; private set; }
+
+            internal RebindingOperation(InputAction action, int bindingIndex) { this.action = action; this.bindingIndex = bindingIndex; }
+
+            public RebindingOperation WithControlsHavingToMatchPath(string path) { mustMatch.Add(path); return this; }
+            public RebindingOperation WithControlsExcluding(string path) { if (!string.IsNullOrEmpty(path)) excluded.Add(path); return this; }
+            public RebindingOperation WithCancelingThrough(string path) { cancelers.Add(path); return this; }
+            public RebindingOperation OnMatchWaitForAnother(float seconds) { waitForAnother = seconds; return this; }
+            public RebindingOperation OnComplete(Action<RebindingOperation> callback) { onComplete = callback; return this; }
+            public RebindingOperation OnCancel(Action<RebindingOperation> callback) { onCancel = callback; return this; }
+            public RebindingOperation WithTargetBinding(int index) { bindingIndex = index; return this; }
+
+            public RebindingOperation Start()
+            {
+                if (action.enabled) throw new InvalidOperationException("Cannot rebind action '" + action.name + "' while it is enabled");
+                started = true;
+                InputSystem.listening.Add(this);
+                return this;
+            }
+            public void Cancel()
+            {
+                if (!started || completed || canceled) return;
+                canceled = true;
+                InputSystem.listening.Remove(this);
+                onCancel?.Invoke(this);
+            }
+            public void Dispose() { InputSystem.listening.Remove(this); started = false; }
+
+            static bool Matches(string control, string pattern) =>
+                control.Equals(pattern, StringComparison.OrdinalIgnoreCase) || control.StartsWith(pattern + "/", StringComparison.OrdinalIgnoreCase)
+                || control.IndexOf(pattern, StringComparison.OrdinalIgnoreCase) >= 0 && !pattern.Contains('/') && !pattern.StartsWith("<");
+
+            internal void Offer(string control)
+            {
+                if (!started || completed || canceled || selectedControl != null) return;
+                if (cancelers.Any(c => control.Equals(c, StringComparison.OrdinalIgnoreCase))) { Cancel(); return; }
+                if (mustMatch.Count > 0 && !mustMatch.Any(p => Matches(control, p))) return;
+                if (excluded.Any(p => Matches(control, p))) return;
+                selectedControl = control;
+                World.Later(waitForAnother, Complete);
+            }
+
+            void Complete()
+            {
+                if (canceled || completed) return;
+                action.ApplyBindingOverride(bindingIndex < 0 ? 0 : bindingIndex, selectedControl);
+                completed = true;
+                InputSystem.listening.Remove(this);
+                onComplete?.Invoke(this);
+            }
+        }
+    }
+}
+
+namespace UnityEngine.InputSystem.Interactions
+{
+    public class HoldInteraction : IInputInteraction
+    {
+        public float duration;
+        public float pressPoint;
+    }
+
+    public class TapInteraction : IInputInteraction { }
+    public class PressInteraction : IInputInteraction { }
+}

@@ -1,0 +1,33 @@
+// Shared set-up: one engine world for all tests, reset per test; data paths in a temporary folder.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "magnet-tests", Guid.NewGuid().ToString("N"));
+    protected readonly InputActionAsset controls = Scenes.Controls();
+
+    protected GameTest()
+    {
+        Scenes.ShipData(folder);
+        World.Reset();
+    }
+
+    public void Dispose()
+    {
+        World.Reset();
+        Directory.Delete(folder, true);
+    }
+
+    protected static InputAction.CallbackContext Ctx(InputActionPhase phase, object value = null, IInputInteraction interaction = null) =>
+        new InputAction.CallbackContext(phase, value, interaction);
+    protected static InputAction.CallbackContext Pressed => Ctx(InputActionPhase.Performed);
+
+    /// <summary>Nothing thrown inside an engine callback.</summary>
+    protected static void NoErrors() => Assert.Empty(World.Exceptions);
+}
