@@ -274,10 +274,7 @@ public static class Scenes
     {
         LevelInfo("Level One", levelManager.Type.Puzzle);
         Floor(new Vector3(5, -1), 30);
-        GameObject spawn = Obj("Spawn Point", null, "Spawn Point");
-        Add<spawnCharacter>(spawn, "theCharacter", Robot(controls), "instaSpawnPoint", spawn.transform, "timeBeforeSpawn", 0.5f, "timeBeforeCamera", 0.5f);
-        GameObject camera = Obj("Follow Camera", null, "Follow Camera");
-        camera.AddComponent<CinemachineVirtualCamera>().Priority = 1;
+        SpawnPoint(controls, Vector3.zero);
         GameObject spawner = Obj("Magnet Spawner");
         spawner.transform.position = new Vector3(-3, 0.5f);
         Add<spawnMagnet>(spawner, "spawnThisMagnet", MagnetState.Type.Switcher, "switcherMagnetPrefab", Magnet());
@@ -289,11 +286,21 @@ public static class Scenes
             "collectParticles", Particles(key.transform, "Collect"), "sparkleParticles", Particles(key.transform, "Sparkle"));
     }
 
-    /// <summary>The hub: its levelInfo and a hub door to the first level with its screen.</summary>
-    public static void HubScene()
+    static void SpawnPoint(InputActionAsset controls, Vector3 at)
+    {
+        GameObject spawn = Obj("Spawn Point", null, "Spawn Point");
+        spawn.transform.position = at;
+        Add<spawnCharacter>(spawn, "theCharacter", Robot(controls), "instaSpawnPoint", spawn.transform, "timeBeforeSpawn", 0.5f, "timeBeforeCamera", 0.5f);
+        GameObject camera = Obj("Follow Camera", null, "Follow Camera");
+        camera.AddComponent<CinemachineVirtualCamera>().Priority = 1;
+    }
+
+    /// <summary>The hub: its levelInfo, a spawn point, and a hub door to the first level with its screen.</summary>
+    public static void HubScene(InputActionAsset controls)
     {
         LevelInfo("World One", levelManager.Type.Hub);
         Floor(new Vector3(0, -1), 30);
+        SpawnPoint(controls, new Vector3(-6, 0.5f));
         GameObject door = Obj("Hub Door");
         GameObject doorway = Obj("Doorway", door.transform);
         var trigger = doorway.AddComponent<BoxCollider2D>();
@@ -306,7 +313,7 @@ public static class Scenes
     public static void Register(InputActionAsset controls)
     {
         World.RegisterScene(FirstLevel, () => Level(controls));
-        World.RegisterScene(Hub, HubScene);
+        World.RegisterScene(Hub, () => HubScene(controls));
     }
 
     /// <summary>Copies the shipped data files to where Unity's data paths point.</summary>

@@ -240,7 +240,8 @@ namespace DG.Tweening
             {
                 if (t.killed) continue;
                 if (t.fixedUpdate != fixedStep || !t.playing) continue;
-                t.Advance(dt);
+                try { t.Advance(dt); }
+                catch (Exception e) { Debug.LogException(e); t.Kill(false); }
             }
             tweens.RemoveAll(t => t.killed);
         }
