@@ -102,7 +102,7 @@ public static class Scenes
 
         GameObject hud = Rect("Key HUD", m);
         Rect("Key Count", hud.transform).AddComponent<Text>();
-        Add<hudKeyInventory>(hud, "rect", hud.transform, "popInSpeed", 0.3f);
+        Add<hudKeyInventory>(hud, "rect", hud.transform, "popInSpeed", 0.3f, "intervalBeforeHide", 0.5f);
 
         GameObject buttons = Rect("Button HUD", m);
         Add<uiMagnetButton>(Rect("Magnet Button", buttons.transform), "magnetButtonSprite", Rect("Magnet Sprite", buttons.transform).AddComponent<Image>(),

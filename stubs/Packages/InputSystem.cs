@@ -147,7 +147,7 @@ namespace UnityEngine.InputSystem
                     for (int i = 0; i < a.bindings.Count; i++)
                         if (!string.IsNullOrEmpty(a.bindings[i].overridePath))
                             all.bindings.Add(new Override { action = m.name + "/" + a.name, index = i, path = a.bindings[i].overridePath });
-            return JsonSerializer.Serialize(all);
+            return JsonSerializer.Serialize(all, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
         }
         public void LoadBindingOverridesFromJson(string json, bool removeExisting = true)
         {
