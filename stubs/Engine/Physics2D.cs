@@ -309,6 +309,8 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
         static readonly bool[,] ignoredLayers = new bool[32, 32];
         static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
+        // velocities before this step's contacts were resolved: what a collision's relativeVelocity reports
+        static Dictionary<Rigidbody2D, Vector2> preVelocity = new Dictionary<Rigidbody2D, Vector2>();
 
         internal static void ResetWorld()
         {
@@ -518,6 +520,7 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Colliders();
+            preVelocity = bodies.ToDictionary(b => b, b => b.velocity);
             foreach (Rigidbody2D b in bodies.Where(Dynamic))
                 foreach (Collider2D c in colliders.Where(c => !c.isTrigger && Body(c) == b))
                     foreach (Collider2D solid in colliders)
@@ -565,12 +568,14 @@ namespace UnityEngine
                 Send(b, "OnTrigger" + phase + "2D", a);
                 return;
             }
-            Vector2 va = Body(a)?.velocity ?? Vector2.zero, vb = Body(b)?.velocity ?? Vector2.zero;
+            Vector2 va = Velocity(Body(a)), vb = Velocity(Body(b));
             Vector2 point = (a.bounds.center + b.bounds.center) / 2;
             Vector2 normal = ((Vector2)(a.bounds.center - b.bounds.center)).normalized;
             Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = vb - va, contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = b, otherCollider = a } } });
             Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = va - vb, contacts = new[] { new ContactPoint2D { point = point, normal = -normal, collider = a, otherCollider = b } } });
         }
+
+        static Vector2 Velocity(Rigidbody2D body) => body == null ? Vector2.zero : preVelocity.TryGetValue(body, out Vector2 v) ? v : body.velocity;
 
         static void Send(Collider2D self, string message, object arg)
         {
