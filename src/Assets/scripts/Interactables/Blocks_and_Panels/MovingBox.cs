@@ -190,6 +190,7 @@ public class movingBox : MonoBehaviour
 	}
 	void movementFinished()
 	{
+		movingState reachedState = curentState;
 		boxStopEffects();
 
 		if (loopMovement == true)
@@ -202,13 +203,13 @@ public class movingBox : MonoBehaviour
 			_moveToOtherTarget();
 
 		}
-		switch (curentState)
+		switch (reachedState)
 		{
 			case movingState.One:
-				onReachingTwo?.Invoke();
+				onReachingOne?.Invoke();
 				break;
 			case movingState.Two:
-				onReachingOne?.Invoke();
+				onReachingTwo?.Invoke();
 				break;
 		}
 			
