@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -62,13 +61,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene { name = SceneManager.GetActiveScene().name };
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (Type t in types) AddComponent(t);
-        }
         public GameObject(string name)
         {
             this.name = name;
@@ -111,14 +105,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => transform.GetComponent<T>();
-        public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public T[] GetComponents<T>() => transform.GetComponents<T>();
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
-        public bool CompareTag(string t) => tag == t;
-        public void SendMessage(string method) => World.SendToObject(this, method);
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
@@ -138,9 +127,6 @@ namespace UnityEngine
 
         static bool Alive(Component c) => c != null;
         public T GetComponent<T>() => owner.components.Where(Alive).OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type t) => owner.GetComponent(t);
-        public T[] GetComponents<T>() => owner.components.Where(Alive).OfType<T>().ToArray();
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -163,14 +149,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public T[] GetComponentsInParent<T>() 
-        {
-            var found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.components.Where(Alive).OfType<T>());
-            return found.ToArray();
-        }
-        public bool CompareTag(string t) => owner.tag == t;
-        public void SendMessage(string method) => World.SendToObject(owner, method);
     }
 
     public class Behaviour : Component
@@ -187,44 +165,26 @@ namespace UnityEngine
             }
         }
         internal void SetEnabledSilently(bool value) => enabledValue = value;
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string method) => World.StartCoroutine(this, (IEnumerator)World.Call(this, method));
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopCoroutine(IEnumerator routine) => World.StopCoroutines(this, routine);
-        public void StopCoroutine(string method) => World.StopCoroutines(this, method);
-        public void StopAllCoroutines() => World.StopCoroutines(this, null);
-        public void Invoke(string method, float delay) => World.StartCoroutine(this, World.Delayed(this, method, delay));
-        public void CancelInvoke() => World.StopCoroutines(this, "Invoke");
-        public static void print(object message) => Debug.Log(message);
     }
 
     public sealed class Coroutine
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
-        internal string method;
-        internal IEnumerator root;
         internal bool stopped, done;
         internal float waitUntil;
         internal Coroutine waitFor;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) => this.seconds = seconds;
-    }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -7,40 +7,25 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
     public class PhysicsMaterial2D : Object
     {
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) => this.name = name;
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
     }
 
     public class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public bool isKinematic { get; set; }
         public Vector2 velocity { get; set; }
-        public Vector2 linearVelocity { get => velocity; set => velocity = value; }
         public float angularVelocity { get; set; }
         public float mass { get; set; } = 1;
         public float gravityScale { get; set; } = 1;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-        public bool simulated { get; set; } = true;
         public bool useFullKinematicContacts { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public RigidbodyInterpolation2D interpolation { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodySleepMode2D sleepMode { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public bool freezeRotation
         {
             get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0;
@@ -49,16 +34,7 @@ namespace UnityEngine
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => SetRotation(value); }
         public void SetRotation(float angle) { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, angle); }
-        public void SetRotation(Quaternion q) => transform.rotation = q;
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => SetRotation(angle);
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force / Mathf.Max(mass, 0.0001f) * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
-        public void AddTorque(float torque) => angularVelocity += torque / Mathf.Max(mass, 0.0001f) * Time.fixedDeltaTime;
-        public void WakeUp() { }
-        public void Sleep() { }
-        public bool IsAwake() => true;
-        public bool IsTouching(Collider2D c) => Physics2D.Touching(this, c);
     }
 
     public abstract class Collider2D : Behaviour
@@ -66,8 +42,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
-        public bool usedByEffector { get; set; }
-        public bool usedByComposite { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds
         {
@@ -79,17 +53,13 @@ namespace UnityEngine
                 return new Bounds((min + max) / 2, max - min);
             }
         }
-        /// <summary>World-space convex pieces of the shape (a segment is a piece of two points).</summary>
+        /// <summary>Convex pieces of the shape in local space (a segment is a piece of two points).</summary>
         internal abstract IEnumerable<Vector2[]> LocalPieces();
-        public bool IsTouching(Collider2D other) => Physics2D.Touching(this, other);
-        public bool OverlapPoint(Vector2 p) => Physics2D.Shapes(this).Any(s => Physics2D.Inside(s, p));
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
         internal override IEnumerable<Vector2[]> LocalPieces()
         {
             Vector2 h = size / 2, o = offset;
@@ -103,12 +73,9 @@ namespace UnityEngine
         internal override IEnumerable<Vector2[]> LocalPieces() { yield return Physics2D.Circle(offset, radius); }
     }
 
-    public enum CapsuleDirection2D { Vertical, Horizontal }
-
     public class CapsuleCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public CapsuleDirection2D direction { get; set; }
         internal override IEnumerable<Vector2[]> LocalPieces()
         {
             Vector2 h = size / 2, o = offset;
@@ -119,9 +86,6 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-        public float edgeRadius { get; set; }
-        public int pointCount => points.Length;
-        public bool SetPoints(List<Vector2> ps) { points = ps.ToArray(); return true; }
         internal override IEnumerable<Vector2[]> LocalPieces()
         {
             for (int i = 0; i + 1 < points.Length; i++) yield return new[] { points[i] + offset, points[i + 1] + offset };
@@ -131,11 +95,9 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-        public Vector2[] points { get => paths.Count > 0 ? paths[0] : new Vector2[0]; set => SetPath(0, value); }
-        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
+        public Vector2[] points { get => paths[0]; set => SetPath(0, value); }
         public Vector2[] GetPath(int i) => (Vector2[])paths[i].Clone();
-        public void SetPath(int i, Vector2[] ps) { pathCount = Mathf.Max(pathCount, i + 1); paths[i] = (Vector2[])ps.Clone(); }
-        public void SetPath(int i, List<Vector2> ps) => SetPath(i, ps.ToArray());
+        public void SetPath(int i, Vector2[] ps) { while (paths.Count <= i) paths.Add(new Vector2[0]); paths[i] = (Vector2[])ps.Clone(); }
         // The polygon counts by the bounds of its points.
         internal override IEnumerable<Vector2[]> LocalPieces()
         {
@@ -152,38 +114,19 @@ namespace UnityEngine
         internal override IEnumerable<Vector2[]> LocalPieces() { yield break; }
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-    }
-
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
-        public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int i) => contacts[i];
-        public int GetContacts(ContactPoint2D[] into) { contacts.CopyTo(into, 0); return contacts.Length; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -204,25 +147,12 @@ namespace UnityEngine
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody { get; set; }
-        public bool enableCollision { get; set; }
-        public float breakForce { get; set; } = float.PositiveInfinity;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
-    public class AnchoredJoint2D : Joint2D
+    public class HingeJoint2D : Joint2D
     {
-        public Vector2 anchor { get; set; }
-        public Vector2 connectedAnchor { get; set; }
-        public bool autoConfigureConnectedAnchor { get; set; } = true;
-    }
-
-    public class HingeJoint2D : AnchoredJoint2D
-    {
-        public bool useMotor { get; set; }
-        public bool useLimits { get; set; }
         public JointMotor2D motor { get; set; }
         public JointAngleLimits2D limits { get; set; }
-        public float jointSpeed => 0;
         public float jointAngle
         {
             get
@@ -233,11 +163,7 @@ namespace UnityEngine
         }
     }
 
-    public class FixedJoint2D : AnchoredJoint2D
-    {
-        public float frequency { get; set; }
-        public float dampingRatio { get; set; }
-    }
+    public class FixedJoint2D : Joint2D { }
 
     public class TargetJoint2D : Joint2D
     {
@@ -246,65 +172,27 @@ namespace UnityEngine
         public float maxForce { get; set; } = 1000;
         public float frequency { get; set; } = 5;
         public float dampingRatio { get; set; } = 1;
-        public bool autoConfigureTarget { get; set; }
     }
 
-    public class SpringJoint2D : AnchoredJoint2D
+    public class AreaEffector2D : Behaviour
     {
-        public float distance { get; set; } = 1;
-        public float frequency { get; set; } = 1;
-    }
-
-    public class DistanceJoint2D : AnchoredJoint2D
-    {
-        public float distance { get; set; } = 1;
-    }
-
-    public class Effector2D : Behaviour
-    {
-        public bool useColliderMask { get; set; }
         public int colliderMask { get; set; } = -1;
-    }
-
-    public class AreaEffector2D : Effector2D
-    {
-        public float forceAngle { get; set; }
         public float forceMagnitude { get; set; }
-        public float drag { get; set; }
     }
 
-    public class SurfaceEffector2D : Effector2D
+    public class SurfaceEffector2D : Behaviour
     {
         public float speed { get; set; }
-        public float forceScale { get; set; } = 0.1f;
     }
 
-    public class PointEffector2D : Effector2D
+    public class PointEffector2D : Behaviour
     {
         public float forceMagnitude { get; set; }
-    }
-
-    public class PlatformEffector2D : Effector2D
-    {
-        public float surfaceArc { get; set; } = 180;
-        public float rotationalOffset { get; set; }
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesStartInColliders { get; set; } = true;
-        /// <summary>Layer names as set in the project's tag manager (the host may fill them).</summary>
-        public static readonly string[] LayerNames = new string[32];
-        static Physics2D() => ResetNames();
-        static void ResetNames()
-        {
-            for (int i = 0; i < 32; i++) LayerNames[i] = "";
-            LayerNames[0] = "Default"; LayerNames[1] = "TransparentFX"; LayerNames[2] = "Ignore Raycast"; LayerNames[4] = "Water"; LayerNames[5] = "UI";
-        }
 
         static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
         static readonly bool[,] ignoredLayers = new bool[32, 32];
@@ -318,18 +206,14 @@ namespace UnityEngine
             Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             touching.Clear();
             gravity = new Vector2(0, -9.81f);
-            ResetNames();
         }
-        internal static void ActiveChanged() { }
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
         {
             if (ignore) { ignoredPairs.Add((a, b)); ignoredPairs.Add((b, a)); }
             else { ignoredPairs.Remove((a, b)); ignoredPairs.Remove((b, a)); }
         }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignoredPairs.Contains((a, b));
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { ignoredLayers[a, b] = ignore; ignoredLayers[b, a] = ignore; }
-        public static bool GetIgnoreLayerCollision(int a, int b) => ignoredLayers[a, b];
+        public static void IgnoreLayerCollision(int a, int b, bool ignore) { ignoredLayers[a, b] = ignore; ignoredLayers[b, a] = ignore; }
 
         // ---------- shapes ----------
 
@@ -373,7 +257,7 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool Inside(Vector2[] poly, Vector2 p)
+        static bool Inside(Vector2[] poly, Vector2 p)
         {
             if (poly.Length < 3) return false;
             bool inside = false;
@@ -394,40 +278,29 @@ namespace UnityEngine
 
         // ---------- queries ----------
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
-            RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        // Queries hit triggers, and a ray starting inside a collider hits it at its origin (Unity's defaults).
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             Vector2 dir = direction.normalized;
             var hits = new List<RaycastHit2D>();
             foreach (Collider2D c in Colliders())
             {
-                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (!InMask(c, layerMask)) continue;
                 float best = float.MaxValue;
-                Vector2 normal = -dir;
                 foreach (Vector2[] poly in Shapes(c))
                 {
-                    if (Inside(poly, origin)) { if (queriesStartInColliders) { best = 0; normal = -dir; } continue; }
+                    if (Inside(poly, origin)) { best = 0; continue; }
                     int n = poly.Length == 2 ? 1 : poly.Length;
                     for (int i = 0; i < n; i++)
                     {
                         Vector2 a = poly[i], b = poly[(i + 1) % poly.Length];
-                        if (RaySegment(origin, dir, a, b, out float t) && t <= distance && t < best)
-                        {
-                            best = t;
-                            Vector2 e = b - a;
-                            normal = new Vector2(-e.y, e.x).normalized;
-                            if (Vector2.Dot(normal, dir) > 0) normal = -normal;
-                        }
+                        if (RaySegment(origin, dir, a, b, out float t) && t <= distance && t < best) best = t;
                     }
                 }
                 if (best <= distance && best < float.MaxValue)
-                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * best, normal = normal, distance = best, fraction = float.IsInfinity(distance) ? 0 : best / Mathf.Max(distance, 1e-6f) });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * best, distance = best });
             }
-            return hits.OrderBy(h => h.distance).ToArray();
+            return hits.OrderBy(h => h.distance).FirstOrDefault();
         }
 
         static bool RaySegment(Vector2 o, Vector2 d, Vector2 a, Vector2 b, out float t)
@@ -449,13 +322,13 @@ namespace UnityEngine
             int samples = distance > 0 && !float.IsInfinity(distance) && dir != Vector2.zero ? 20 : 0;
             foreach (Collider2D c in Colliders())
             {
-                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (!InMask(c, layerMask)) continue;
                 List<Vector2[]> other = Shapes(c);
                 for (int i = 0; i <= samples; i++)
                 {
                     float d = samples == 0 ? 0 : distance * i / samples;
                     if (!Overlaps(shape.Select(p => p.Select(v => v + dir * d).ToArray()).ToList(), other, 0)) continue;
-                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * d, normal = -dir, distance = d });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * d, distance = d });
                     break;
                 }
             }
@@ -469,44 +342,35 @@ namespace UnityEngine
             return new List<Vector2[]> { new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(v => centre + (Vector2)(q * v)).ToArray() };
         }
 
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) =>
             BoxCastAll(origin, size, angle, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) =>
             ShapeCast(Box(origin, size, angle), origin, direction, distance, layerMask);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            CircleCastAll(origin, radius, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            ShapeCast(new List<Vector2[]> { Circle(origin, radius) }, origin, direction, distance, layerMask);
-        public static Collider2D OverlapCircle(Vector2 p, float radius, int layerMask = DefaultRaycastLayers) => CircleCast(p, radius, Vector2.zero, 0, layerMask).collider;
-        public static Collider2D OverlapBox(Vector2 p, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => BoxCast(p, size, angle, Vector2.zero, 0, layerMask).collider;
-        public static Collider2D OverlapPoint(Vector2 p, int layerMask = DefaultRaycastLayers) => Colliders().FirstOrDefault(c => InMask(c, layerMask) && c.OverlapPoint(p));
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) =>
+            ShapeCast(new List<Vector2[]> { Circle(origin, radius) }, origin, direction, distance, layerMask).FirstOrDefault();
 
         // ---------- the step ----------
 
         static Rigidbody2D Body(Collider2D c) => c.attachedRigidbody;
-        static bool Dynamic(Rigidbody2D b) => b != null && b.simulated && b.bodyType == RigidbodyType2D.Dynamic;
+        static bool Dynamic(Rigidbody2D b) => b != null && !b.isKinematic;
 
         static bool Pairable(Collider2D a, Collider2D b)
         {
             Rigidbody2D ba = Body(a), bb = Body(b);
             if (ba == null && bb == null) return false;
             if (ba != null && ba == bb) return false;
-            if ((ba != null && !ba.simulated) || (bb != null && !bb.simulated)) return false;
             if (ignoredPairs.Contains((a, b)) || ignoredLayers[a.gameObject.layer, b.gameObject.layer]) return false;
             if (a.isTrigger || b.isTrigger) return true;
             return Dynamic(ba) || Dynamic(bb) || (ba != null && ba.useFullKinematicContacts) || (bb != null && bb.useFullKinematicContacts);
         }
 
-        internal static bool Touching(Collider2D a, Collider2D b) => touching.ContainsKey((a, b)) || touching.ContainsKey((b, a));
-        internal static bool Touching(Rigidbody2D body, Collider2D c) => touching.Keys.Any(k => (Body(k.Item1) == body && k.Item2 == c) || (Body(k.Item2) == body && k.Item1 == c));
-
         internal static void Step(float dt)
         {
-            var bodies = World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).Where(b => b.simulated && b.bodyType != RigidbodyType2D.Static).ToList();
+            var bodies = World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList();
             foreach (Rigidbody2D b in bodies)
             {
                 Vector2 v = b.velocity;
-                if (b.bodyType == RigidbodyType2D.Dynamic)
+                if (!b.isKinematic)
                 {
                     v += gravity * b.gravityScale * dt;
                     v *= 1 / (1 + b.drag * dt);
@@ -569,17 +433,14 @@ namespace UnityEngine
                 return;
             }
             Vector2 va = Velocity(Body(a)), vb = Velocity(Body(b));
-            Vector2 point = (a.bounds.center + b.bounds.center) / 2;
-            Vector2 normal = ((Vector2)(a.bounds.center - b.bounds.center)).normalized;
-            Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = vb - va, contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = b, otherCollider = a } } });
-            Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = va - vb, contacts = new[] { new ContactPoint2D { point = point, normal = -normal, collider = a, otherCollider = b } } });
+            Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, relativeVelocity = vb - va });
+            Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, relativeVelocity = va - vb });
         }
 
         static Vector2 Velocity(Rigidbody2D body) => body == null ? Vector2.zero : preVelocity.TryGetValue(body, out Vector2 v) ? v : body.velocity;
 
         static void Send(Collider2D self, string message, object arg)
         {
-            if (self == null && !(self is object)) return;
             World.SendMessage(self.gameObject, message, arg);
             Rigidbody2D body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) World.SendMessage(body.gameObject, message, arg);

@@ -22,7 +22,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBaseAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
     public class ScriptableObject : Object
     {
@@ -32,28 +31,16 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => World.Logs.Add(message?.ToString());
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Log(message);
-        public static void LogWarning(object message, Object context) => Log(message);
         public static void LogError(object message) => Log(message);
-        public static void LogError(object message, Object context) => Log(message);
         public static void LogException(Exception e) { World.Exceptions.Add(e); Log(e.ToString()); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
     }
 
     public static class Application
     {
         public static bool isPlaying { get; set; } = true;
-        public static bool isEditor => true;
         public static string dataPath { get; set; } = Path.Combine(Path.GetTempPath(), "magnet-game", "Assets");
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "magnet-game", "persistent");
-        public static bool quitRequested { get; private set; }
-        public static void Quit() => quitRequested = true;
+        public static void Quit() { }
     }
 
     public static class Time
@@ -61,25 +48,20 @@ namespace UnityEngine
         public const float Frame = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float fixedTime => time;
+        internal static float unscaledTime { get; private set; }
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime { get; private set; } = Frame;
         public static float fixedDeltaTime { get; set; } = Frame;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad => time;
         internal static bool inFixedStep;
         static float frameDelta = Frame;
 
-        internal static void ResetClock() { timeScale = 1; time = unscaledTime = 0; frameCount = 0; fixedDeltaTime = Frame; }
+        internal static void ResetClock() { timeScale = 1; time = unscaledTime = 0; fixedDeltaTime = Frame; }
         internal static void BeginFrame()
         {
             frameDelta = Frame * timeScale;
             unscaledDeltaTime = Frame;
             time += frameDelta;
             unscaledTime += Frame;
-            frameCount++;
         }
     }
 
@@ -107,9 +89,7 @@ namespace UnityEngine
         internal static void Reload() => values = null;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void Save()
+        static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
@@ -169,17 +149,13 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
             object obj = RuntimeHelpers.GetUninitializedObject(type);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-        public static void FromJsonOverwrite(string json, object obj)
-        {
             using JsonDocument doc = JsonDocument.Parse(json);
             ReadInto(doc.RootElement, obj);
+            return obj;
         }
 
         static void ReadInto(JsonElement e, object obj)
@@ -237,30 +213,17 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex => 0;
-        public bool IsValid() => true;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene { name = World.activeScene };
         public static void LoadScene(string sceneName) => World.LoadScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => World.LoadScene(sceneName);
     }
 }
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsNotNull(object value) { if (value == null || value is Object o && o == null) throw new AssertionException("Value was Null"); }
-        public static void IsNotNull(object value, string message) { if (value == null || value is Object o && o == null) throw new AssertionException(message); }
-        public static void IsTrue(bool c) { if (!c) throw new AssertionException("Value was False"); }
-        public static void IsTrue(bool c, string message) { if (!c) throw new AssertionException(message); }
-        public static void IsFalse(bool c) { if (c) throw new AssertionException("Value was True"); }
-        public static void AreEqual<T>(T a, T b) { if (!Equals(a, b)) throw new AssertionException($"Values are not equal: {a} {b}"); }
-    }
-    public class AssertionException : Exception { public AssertionException(string m) : base(m) { } }
+    // Two scripts import this namespace and call nothing from it; a namespace needs a type to exist.
+    public static class Assert { }
 }

@@ -7,17 +7,9 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg);
-
-    public abstract class UnityEventBase
-    {
-        internal abstract UnityEventBase CloneFor(Dictionary<Object, Object> map);
-        protected static Delegate Rebind(Delegate d, Dictionary<Object, Object> map) =>
-            d.Target is Object o && map.TryGetValue(o, out Object copy) ? Delegate.CreateDelegate(d.GetType(), copy, d.Method) : d;
-    }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> persistent = new List<UnityAction>();
         readonly List<UnityAction> runtime = new List<UnityAction>();
@@ -25,8 +17,6 @@ namespace UnityEngine.Events
         /// <summary>Host side: wires a listener the way the inspector does (a persistent call).</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
-        public void RemoveAllListeners() => runtime.Clear();
         public int GetPersistentEventCount() => persistent.Count;
         public void Invoke()
         {
@@ -36,29 +26,12 @@ namespace UnityEngine.Events
                 a();
             }
         }
-        internal override UnityEventBase CloneFor(Dictionary<Object, Object> map)
+        /// <summary>For Instantiate: persistent calls on objects inside the copied hierarchy go to the copies.</summary>
+        internal UnityEvent CloneFor(Dictionary<Object, Object> map)
         {
             var e = (UnityEvent)Activator.CreateInstance(GetType());
-            foreach (UnityAction a in persistent) e.persistent.Add((UnityAction)Rebind(a, map));
-            return e;
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> persistent = new List<UnityAction<T0>>();
-        readonly List<UnityAction<T0>> runtime = new List<UnityAction<T0>>();
-        public void AddPersistentListener(UnityAction<T0> call) => persistent.Add(call);
-        public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
-        public void RemoveAllListeners() => runtime.Clear();
-        public int GetPersistentEventCount() => persistent.Count;
-        public void Invoke(T0 arg) { foreach (var a in persistent.Concat(runtime).ToArray()) a(arg); }
-        internal override UnityEventBase CloneFor(Dictionary<Object, Object> map)
-        {
-            var e = (UnityEvent<T0>)Activator.CreateInstance(GetType());
-            foreach (var a in persistent) e.persistent.Add((UnityAction<T0>)Rebind(a, map));
+            foreach (UnityAction a in persistent)
+                e.persistent.Add(a.Target is Object o && map.TryGetValue(o, out Object copy) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), copy, a.Method) : a);
             return e;
         }
     }
@@ -70,7 +43,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public Material material { get; set; } = new Material("UI Default");
-        public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
     }
 
@@ -78,71 +50,40 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
-        public bool preserveAspect { get; set; }
     }
-
-    public class RawImage : MaskableGraphic { }
 
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable { get; set; } = true;
-        public Image image { get => GetComponent<Image>(); set { } }
+        public Image image => GetComponent<Image>();
         public void Select() => EventSystems.EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
     public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        bool on;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool value) => on = value;
+        public bool isOn { get; set; }
     }
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        float current;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float value { get => current; set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == current) return; current = v; onValueChanged.Invoke(v); } }
-        public void SetValueWithoutNotify(float v) => current = Mathf.Clamp(v, minValue, maxValue);
+        public float value { get; set; }
     }
-
-    public class LayoutGroup : Behaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
 }
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder { get; set; }
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-    }
+    public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems
@@ -157,14 +98,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Tilemaps
 {
-    public class TileBase : Object { }
-
     public class Tilemap : Component
     {
         public Color color { get; set; } = Color.white;
-        readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
-        public void SetTile(Vector3Int p, TileBase t) => tiles[p] = t;
-        public TileBase GetTile(Vector3Int p) => tiles.TryGetValue(p, out TileBase t) ? t : null;
     }
 
     public class TilemapRenderer : Renderer { }
@@ -172,17 +108,5 @@ namespace UnityEngine.Tilemaps
     public class TilemapCollider2D : Collider2D
     {
         internal override IEnumerable<Vector2[]> LocalPieces() { yield break; }
-    }
-}
-
-namespace UnityEngine
-{
-    public struct Vector3Int : IEquatable<Vector3Int>
-    {
-        public int x, y, z;
-        public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-        public bool Equals(Vector3Int o) => x == o.x && y == o.y && z == o.z;
-        public override bool Equals(object o) => o is Vector3Int v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y, z);
     }
 }

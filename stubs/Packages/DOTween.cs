@@ -29,7 +29,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool speedBased, fixedUpdate, started, playing = true, killed, completed, nested;
         internal int loops = 1, loopsDone;
-        internal TweenCallback onComplete, onStart, onKill, onUpdate;
+        internal TweenCallback onComplete, onStart;
         /// <summary>Reads the start value; returns how to apply an eased position (and the distance, for speed-based tweens).</summary>
         internal Func<(Action<float> apply, float distance)> setup;
         Action<float> apply;
@@ -41,7 +41,6 @@ namespace DG.Tweening
             if (killed) return;
             if (complete && !completed) { Start(); Finish(); return; }
             killed = true;
-            onKill?.Invoke();
         }
 
         internal virtual void Start()
@@ -69,12 +68,10 @@ namespace DG.Tweening
             if (elapsed < duration)
             {
                 apply?.Invoke(EaseValue(elapsed / duration));
-                onUpdate?.Invoke();
                 return 0;
             }
             float left = elapsed - duration;
             apply?.Invoke(1);
-            onUpdate?.Invoke();
             loopsDone++;
             if (loops < 0 || loopsDone < loops) { elapsed = 0; Restart(); return 0; }
             Finish();
@@ -112,7 +109,6 @@ namespace DG.Tweening
         }
         public Sequence AppendInterval(float seconds) => Append(new Tween { duration = seconds, ease = Ease.Linear });
         public Sequence AppendCallback(TweenCallback callback) => Append(new Tween { duration = 0, onComplete = callback });
-        public Sequence Join(Tween t) => Append(t);
 
         internal override float Advance(float dt)
         {
@@ -197,12 +193,8 @@ namespace DG.Tweening
     {
         public static bool IsActive(this Tween t) => t != null && !t.killed;
         public static bool IsPlaying(this Tween t) => t != null && !t.killed && t.playing && !t.completed;
-        public static bool IsComplete(this Tween t) => t != null && t.completed;
-        public static float Duration(this Tween t) => t?.duration ?? 0;
         public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
-        public static void Complete(this Tween t) => t?.Kill(true);
         public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (t != null) t.playing = true; return t; }
         public static IEnumerator WaitForCompletion(this Tween t)
         {
             while (t != null && !t.killed && !t.completed) yield return null;
@@ -215,15 +207,11 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween { t.ease = ease; t.overshoot = overshoot; return t; }
         public static T SetSpeedBased<T>(this T t, bool speedBased = true) where T : Tween { t.speedBased = speedBased; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
+        // Only LoopType.Incremental is called: each loop starts from where the last one ended.
         public static T SetLoops<T>(this T t, int loops, LoopType type) where T : Tween { t.loops = loops; return t; }
         public static T SetUpdate<T>(this T t, UpdateType type) where T : Tween { t.fixedUpdate = type == UpdateType.Fixed; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween => t;
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static Tweener DOTimeScale(this Tween t, float endValue, float duration) =>
             DOTween.To(() => t.timeScale, x => t.timeScale = x, endValue, duration);
     }
@@ -234,7 +222,7 @@ namespace DG.Tweening
 
         internal static void KillAll() { tweens.Clear(); }
 
-        internal static void Advance(float dt, float unscaledDt, bool fixedStep)
+        internal static void Advance(float dt, bool fixedStep)
         {
             foreach (Tween t in tweens.ToArray())
             {
@@ -276,12 +264,6 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
             Make(getter, setter, _ => endValue, duration, Mathf.LerpUnclamped, (a, b) => Mathf.Abs(b - a), null);
-        public static Tweener To(Func<int> getter, Action<int> setter, int endValue, float duration) =>
-            Make(getter, setter, _ => endValue, duration, (a, b, p) => Mathf.RoundToInt(a + (b - a) * p), (a, b) => Mathf.Abs(b - a), null);
-        public static Tweener To(Func<Vector2> getter, Action<Vector2> setter, Vector2 endValue, float duration) =>
-            Make(getter, setter, _ => endValue, duration, Vector2.LerpUnclamped, Vector2.Distance, null);
-        public static Tweener To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration) =>
-            Make(getter, setter, _ => endValue, duration, Vector3.LerpUnclamped, Vector3.Distance, null);
         public static Tweener To(Func<Color> getter, Action<Color> setter, Color endValue, float duration) =>
             Make(getter, setter, _ => endValue, duration, ColorLerp, (a, b) => 1, null);
 
@@ -300,12 +282,8 @@ namespace DG.Tweening
         // Transform
         public static Tweener DOMove(this Transform t, Vector3 end, float duration, bool snapping = false) =>
             Vec3(t, () => t.position, v => t.position = v, _ => end, duration);
-        public static Tweener DOMoveX(this Transform t, float end, float duration, bool snapping = false) =>
-            Float(t, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), end, duration);
         public static Tweener DOMoveY(this Transform t, float end, float duration, bool snapping = false) =>
             Float(t, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z), end, duration);
-        public static Tweener DOLocalMove(this Transform t, Vector3 end, float duration, bool snapping = false) =>
-            Vec3(t, () => t.localPosition, v => t.localPosition = v, _ => end, duration);
         public static Tweener DOLocalMoveX(this Transform t, float end, float duration, bool snapping = false) =>
             Float(t, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z), end, duration);
         public static Tweener DOLocalMoveY(this Transform t, float end, float duration, bool snapping = false) =>
@@ -314,9 +292,6 @@ namespace DG.Tweening
             Vec3(t, () => t.eulerAngles, v => t.eulerAngles = v, from => Target(from, end, mode), duration);
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast) =>
             Vec3(t, () => t.localEulerAngles, v => t.localEulerAngles = v, from => Target(from, end, mode), duration);
-        public static Tweener DOScale(this Transform t, Vector3 end, float duration) =>
-            Vec3(t, () => t.localScale, v => t.localScale = v, _ => end, duration);
-        public static Tweener DOScale(this Transform t, float end, float duration) => t.DOScale(new Vector3(end, end, end), duration);
         public static Tweener DOScaleX(this Transform t, float end, float duration) =>
             Float(t, () => t.localScale.x, x => t.localScale = new Vector3(x, t.localScale.y, t.localScale.z), end, duration);
         public static Tweener DOScaleY(this Transform t, float end, float duration) =>
@@ -345,30 +320,21 @@ namespace DG.Tweening
             Vec3(rb, () => rb.position, v => rb.position = v, _ => end, duration);
         public static Tweener DOMoveY(this Rigidbody2D rb, float end, float duration, bool snapping = false) =>
             Float(rb, () => rb.position.y, y => rb.position = new Vector2(rb.position.x, y), end, duration);
-        public static Tweener DOMoveX(this Rigidbody2D rb, float end, float duration, bool snapping = false) =>
-            Float(rb, () => rb.position.x, x => rb.position = new Vector2(x, rb.position.y), end, duration);
         public static Tweener DORotate(this Rigidbody2D rb, float end, float duration) =>
             DOTween.Make(() => rb.rotation, a => rb.rotation = a, from => end, duration, Mathf.LerpUnclamped, (a, b) => Mathf.Abs(b - a), rb);
 
         // UI and audio
         public static Tweener DOAnchorPosY(this RectTransform r, float end, float duration, bool snapping = false) =>
             Float(r, () => r.anchoredPosition.y, y => r.anchoredPosition = new Vector2(r.anchoredPosition.x, y), end, duration);
-        public static Tweener DOAnchorPosX(this RectTransform r, float end, float duration, bool snapping = false) =>
-            Float(r, () => r.anchoredPosition.x, x => r.anchoredPosition = new Vector2(x, r.anchoredPosition.y), end, duration);
-        public static Tweener DOAnchorPos(this RectTransform r, Vector2 end, float duration, bool snapping = false) =>
-            Vec3(r, () => r.anchoredPosition, v => r.anchoredPosition = v, _ => end, duration);
         public static Tweener DOFade(this AudioSource a, float end, float duration) => Float(a, () => a.volume, v => a.volume = v, end, duration);
         public static Tweener DOColor(this Graphic g, Color end, float duration) => Col(g, () => g.color, c => g.color = c, end, duration);
         public static Tweener DOFade(this Graphic g, float end, float duration) =>
             Float(g, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), end, duration);
-        public static Tweener DOColor(this SpriteRenderer s, Color end, float duration) => Col(s, () => s.color, c => s.color = c, end, duration);
-        public static Tweener DOFade(this SpriteRenderer s, float end, float duration) =>
-            Float(s, () => s.color.a, a => s.color = new Color(s.color.r, s.color.g, s.color.b, a), end, duration);
     }
 }
 
 namespace DG.Tweening.Core
 {
+    // spinSwitch imports this namespace and calls nothing from it; a namespace needs a type to exist.
     public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T value);
 }

@@ -16,13 +16,10 @@ namespace UnityEngine.InputSystem
     {
         [Flags] public enum DisplayStringOptions { DontUseShortDisplayNames = 1, DontOmitDevice = 2, DontIncludeInteractions = 4, IgnoreBindingOverrides = 8 }
 
-        public string name { get; set; }
         public string path { get; set; }
         public string overridePath { get; set; }
-        public string interactions { get; set; }
-        public string groups { get; set; }
         public string effectivePath => string.IsNullOrEmpty(overridePath) ? path : overridePath;
-        public InputBinding(string path, string groups = null) { this.path = path; this.groups = groups; name = null; overridePath = null; interactions = null; }
+        public InputBinding(string path) { this.path = path; overridePath = null; }
 
         public string ToDisplayString(DisplayStringOptions options = 0) =>
             InputControlPath.ToHumanReadableString((options & DisplayStringOptions.IgnoreBindingOverrides) != 0 ? path : effectivePath, InputControlPath.HumanReadableStringOptions.OmitDevice);
@@ -30,7 +27,7 @@ namespace UnityEngine.InputSystem
 
     public static class InputControlPath
     {
-        [Flags] public enum HumanReadableStringOptions { None = 0, OmitDevice = 2, UseShortNames = 4 }
+        [Flags] public enum HumanReadableStringOptions { None = 0, OmitDevice = 2 }
 
         /// <summary>The control name of a path in title case: "&lt;Keyboard&gt;/leftShift" -> "Left Shift".</summary>
         public static string ToHumanReadableString(string path, HumanReadableStringOptions options = HumanReadableStringOptions.None)
@@ -67,7 +64,6 @@ namespace UnityEngine.InputSystem
 
         public string GetBindingDisplayString(InputBinding.DisplayStringOptions options = 0) =>
             bindingList.Count == 0 ? "" : bindingList[0].ToDisplayString(options);
-        public string GetBindingDisplayString(int index, InputBinding.DisplayStringOptions options = 0) => bindingList[index].ToDisplayString(options);
 
         public void ApplyBindingOverride(int index, string path)
         {
@@ -76,7 +72,6 @@ namespace UnityEngine.InputSystem
             bindingList[index] = b;
         }
         public void RemoveBindingOverride(int index) => ApplyBindingOverride(index, null);
-        public void RemoveAllBindingOverrides() { for (int i = 0; i < bindingList.Count; i++) RemoveBindingOverride(i); }
 
         public InputActionRebindingExtensions.RebindingOperation PerformInteractiveRebinding(int bindingIndex = -1) =>
             new InputActionRebindingExtensions.RebindingOperation(this, bindingIndex);
@@ -86,18 +81,16 @@ namespace UnityEngine.InputSystem
             readonly object value;
             public InputActionPhase phase { get; }
             public IInputInteraction interaction { get; }
-            public InputAction action { get; }
             public bool started => phase == InputActionPhase.Started;
             public bool performed => phase == InputActionPhase.Performed;
             public bool canceled => phase == InputActionPhase.Canceled;
 
             /// <summary>Host side: the context that PlayerInput would pass to a handler.</summary>
-            public CallbackContext(InputActionPhase phase, object value = null, IInputInteraction interaction = null, InputAction action = null)
+            public CallbackContext(InputActionPhase phase, object value = null, IInputInteraction interaction = null)
             {
-                this.phase = phase; this.value = value; this.interaction = interaction; this.action = action;
+                this.phase = phase; this.value = value; this.interaction = interaction;
             }
             public T ReadValue<T>() where T : struct => value is T t ? t : default;
-            public bool ReadValueAsButton() => value is bool b ? b : value is float f && f > 0.5f;
         }
     }
 
@@ -134,7 +127,6 @@ namespace UnityEngine.InputSystem
             string[] parts = name.Split('/');
             return parts.Length == 2 ? FindActionMap(parts[0])?.FindAction(parts[1]) : actionMaps.Select(m => m.FindAction(name)).FirstOrDefault(a => a != null);
         }
-        public InputAction this[string name] => FindAction(name);
 
         class Override { public string action { get; set; } public int index { get; set; } public string path { get; set; } }
         class Overrides { public List<Override> bindings { get; set; } = new List<Override>(); }
@@ -151,7 +143,9 @@ namespace UnityEngine.InputSystem
         }
         public void LoadBindingOverridesFromJson(string json, bool removeExisting = true)
         {
-            if (removeExisting) foreach (InputAction a in actionMaps.SelectMany(m => m.actions)) a.RemoveAllBindingOverrides();
+            if (removeExisting)
+                foreach (InputAction a in actionMaps.SelectMany(m => m.actions))
+                    for (int i = 0; i < a.bindings.Count; i++) a.RemoveBindingOverride(i);
             foreach (Override o in JsonSerializer.Deserialize<Overrides>(json).bindings)
             {
                 InputAction a = FindAction(o.action);
@@ -185,14 +179,12 @@ namespace UnityEngine.InputSystem
             currentActionMap = actions.FindActionMap(mapName);
             currentActionMap?.Enable();
         }
-        public void ActivateInput() => currentActionMap?.Enable();
         public void DeactivateInput() => currentActionMap?.Disable();
     }
 
     public class InputSettings
     {
         public float defaultHoldTime { get; set; } = 0.4f;
-        public float defaultTapTime { get; set; } = 0.2f;
     }
 
     public static class InputSystem
@@ -214,13 +206,11 @@ namespace UnityEngine.InputSystem
             readonly List<string> mustMatch = new List<string>(), excluded = new List<string>(), cancelers = new List<string>();
             Action<RebindingOperation> onComplete, onCancel;
             float waitForAnother;
-            int bindingIndex;
 
-            public InputAction action { get; private set; }
-            public bool started { get; private set; }
-            public bool completed { get; private set; }
-            public bool canceled { get; private set; }
-            public string selectedControl { get; private set; }
+            readonly InputAction action;
+            readonly int bindingIndex;
+            bool started, completed, canceled;
+            string selectedControl;
 
             internal RebindingOperation(InputAction action, int bindingIndex) { this.action = action; this.bindingIndex = bindingIndex; }
 
@@ -230,7 +220,6 @@ namespace UnityEngine.InputSystem
             public RebindingOperation OnMatchWaitForAnother(float seconds) { waitForAnother = seconds; return this; }
             public RebindingOperation OnComplete(Action<RebindingOperation> callback) { onComplete = callback; return this; }
             public RebindingOperation OnCancel(Action<RebindingOperation> callback) { onCancel = callback; return this; }
-            public RebindingOperation WithTargetBinding(int index) { bindingIndex = index; return this; }
 
             public RebindingOperation Start()
             {
@@ -239,7 +228,7 @@ namespace UnityEngine.InputSystem
                 InputSystem.listening.Add(this);
                 return this;
             }
-            public void Cancel()
+            void Cancel()
             {
                 if (!started || completed || canceled) return;
                 canceled = true;
@@ -276,12 +265,5 @@ namespace UnityEngine.InputSystem
 
 namespace UnityEngine.InputSystem.Interactions
 {
-    public class HoldInteraction : IInputInteraction
-    {
-        public float duration;
-        public float pressPoint;
-    }
-
-    public class TapInteraction : IInputInteraction { }
-    public class PressInteraction : IInputInteraction { }
+    public class HoldInteraction : IInputInteraction { }
 }

@@ -2,22 +2,21 @@
 // PixelPerfectCamera, PostProcessingData): each holds the values that the scripts set and read.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace MyBox
 {
     public enum ButtonMethodDrawOrder { BeforeInspector, AfterInspector }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class ConditionalFieldAttribute : Attribute { public ConditionalFieldAttribute(string field, bool inverse = false, params object[] values) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class ReadOnlyAttribute : Attribute { public ReadOnlyAttribute() { } public ReadOnlyAttribute(string field, bool inverse = false) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class ConditionalFieldAttribute : Attribute { public ConditionalFieldAttribute(string field) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class ReadOnlyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class OverrideLabelAttribute : Attribute { public OverrideLabelAttribute(string label) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ButtonMethodAttribute : Attribute { public ButtonMethodAttribute(ButtonMethodDrawOrder order = ButtonMethodDrawOrder.AfterInspector) { } }
 
     public static class MyCollections
     {
         public static bool IsNullOrEmpty<T>(this T[] array) => array == null || array.Length == 0;
-        public static bool IsNullOrEmpty<T>(this IList<T> list) => list == null || list.Count == 0;
+        public static bool IsNullOrEmpty<T>(this List<T> list) => list == null || list.Count == 0;
     }
 }
 
@@ -25,9 +24,7 @@ namespace TMPro
 {
     public struct TMP_CharacterInfo
     {
-        public char character;
         public int vertexIndex;
-        public bool isVisible;
     }
 
     public class TMP_TextInfo
@@ -40,7 +37,6 @@ namespace TMPro
     {
         string value = "";
         public string text { get => value; set => this.value = value ?? ""; }
-        public float fontSize { get; set; } = 36;
         public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
         public Mesh mesh { get; } = new Mesh();
 
@@ -52,7 +48,7 @@ namespace TMPro
             var vertices = new Vector3[value.Length * 4];
             for (int i = 0; i < value.Length; i++)
             {
-                textInfo.characterInfo[i] = new TMP_CharacterInfo { character = value[i], vertexIndex = i * 4, isVisible = value[i] != ' ' };
+                textInfo.characterInfo[i] = new TMP_CharacterInfo { vertexIndex = i * 4 };
                 vertices[i * 4] = new Vector3(i, 0); vertices[i * 4 + 1] = new Vector3(i, 1);
                 vertices[i * 4 + 2] = new Vector3(i + 1, 1); vertices[i * 4 + 3] = new Vector3(i + 1, 0);
             }
@@ -61,39 +57,17 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 }
 
 namespace Cinemachine
 {
-    public interface ICinemachineCamera
-    {
-        string Name { get; }
-        int Priority { get; set; }
-    }
+    // bgCamScript's cameraUpdate takes two of these and reads nothing from them.
+    public interface ICinemachineCamera { }
 
-    public class CinemachineVirtualCameraBase : MonoBehaviour, ICinemachineCamera
+    public class CinemachineVirtualCamera : MonoBehaviour, ICinemachineCamera
     {
-        public string Name => name;
         public int Priority { get; set; } = 10;
         public Transform Follow { get; set; }
-        public Transform LookAt { get; set; }
-    }
-
-    public struct LensSettings
-    {
-        public float OrthographicSize;
-    }
-
-    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
-    {
-        public LensSettings m_Lens = new LensSettings { OrthographicSize = 5 };
-    }
-
-    public class CinemachineBrain : MonoBehaviour
-    {
-        [Serializable] public class VcamActivatedEvent : UnityEngine.Events.UnityEvent<ICinemachineCamera> { }
-        public VcamActivatedEvent m_CameraActivatedEvent = new VcamActivatedEvent();
     }
 }
 
@@ -105,9 +79,6 @@ namespace UnityEngine.Experimental.Rendering.Universal
         [SerializeField] Vector2 m_ShapeLightFalloffOffset;
         public float intensity { get; set; } = 1;
         public Color color { get; set; } = Color.white;
-        public float pointLightOuterRadius { get; set; } = 1;
-        public float pointLightInnerRadius { get; set; }
-        public float shapeLightFalloffSize { get; set; } = 0.5f;
         public Vector2 shapeLightFalloffOffset { get => m_ShapeLightFalloffOffset; set => m_ShapeLightFalloffOffset = value; }
     }
 
@@ -115,11 +86,8 @@ namespace UnityEngine.Experimental.Rendering.Universal
     {
         public int refResolutionX { get; set; } = 320;
         public int refResolutionY { get; set; } = 180;
-        public int assetsPPU { get; set; } = 16;
     }
 }
-
-namespace UnityEngine.Experimental.Rendering { }
 
 namespace UnityEngine.Rendering.Universal
 {
