@@ -60,11 +60,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        internal override IEnumerable<Vector2[]> LocalPieces()
-        {
-            Vector2 h = size / 2, o = offset;
-            yield return new[] { o + new Vector2(-h.x, -h.y), o + new Vector2(h.x, -h.y), o + new Vector2(h.x, h.y), o + new Vector2(-h.x, h.y) };
-        }
+        internal override IEnumerable<Vector2[]> LocalPieces() { yield return Physics2D.Rectangle(offset, size); }
     }
 
     public class CircleCollider2D : Collider2D
@@ -73,14 +69,11 @@ namespace UnityEngine
         internal override IEnumerable<Vector2[]> LocalPieces() { yield return Physics2D.Circle(offset, radius); }
     }
 
+    // The capsule counts as its bounding box.
     public class CapsuleCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        internal override IEnumerable<Vector2[]> LocalPieces()
-        {
-            Vector2 h = size / 2, o = offset;
-            yield return new[] { o + new Vector2(-h.x, -h.y), o + new Vector2(h.x, -h.y), o + new Vector2(h.x, h.y), o + new Vector2(-h.x, h.y) };
-        }
+        internal override IEnumerable<Vector2[]> LocalPieces() { yield return Physics2D.Rectangle(offset, size); }
     }
 
     public class EdgeCollider2D : Collider2D
@@ -103,8 +96,8 @@ namespace UnityEngine
         {
             foreach (Vector2[] p in paths.Where(p => p.Length > 0))
             {
-                Vector2 min = p.Aggregate(Vector2.Min) + offset, max = p.Aggregate(Vector2.Max) + offset;
-                yield return new[] { min, new Vector2(max.x, min.y), max, new Vector2(min.x, max.y) };
+                Vector2 min = p.Aggregate(Vector2.Min), max = p.Aggregate(Vector2.Max);
+                yield return Physics2D.Rectangle(offset + (min + max) / 2, max - min);
             }
         }
     }
@@ -216,6 +209,12 @@ namespace UnityEngine
         public static void IgnoreLayerCollision(int a, int b, bool ignore) { ignoredLayers[a, b] = ignore; ignoredLayers[b, a] = ignore; }
 
         // ---------- shapes ----------
+
+        internal static Vector2[] Rectangle(Vector2 centre, Vector2 size)
+        {
+            Vector2 h = size / 2;
+            return new[] { centre + new Vector2(-h.x, -h.y), centre + new Vector2(h.x, -h.y), centre + new Vector2(h.x, h.y), centre + new Vector2(-h.x, h.y) };
+        }
 
         internal static Vector2[] Circle(Vector2 centre, float radius)
         {
@@ -338,8 +337,7 @@ namespace UnityEngine
         static List<Vector2[]> Box(Vector2 centre, Vector2 size, float angle)
         {
             Quaternion q = Quaternion.Euler(0, 0, angle);
-            Vector2 h = size / 2;
-            return new List<Vector2[]> { new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }.Select(v => centre + (Vector2)(q * v)).ToArray() };
+            return new List<Vector2[]> { Rectangle(Vector2.zero, size).Select(v => centre + (Vector2)(q * v)).ToArray() };
         }
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) =>
