@@ -227,9 +227,6 @@ public static class Scenes
         box.size = new Vector2(0.8f, 0.8f);
         magnet.AddComponent<FixedJoint2D>().enabled = false;
         GameObject red = Obj("Red Sprite", t), blue = Obj("Blue Sprite", t), poles = Obj("Poles", t, null, 13);
-        var poleField = poles.AddComponent<CircleCollider2D>();
-        poleField.isTrigger = true;
-        poleField.radius = 0.4f;
         var redSprite = red.AddComponent<SpriteRenderer>();
         var blueSprite = blue.AddComponent<SpriteRenderer>();
         blue.SetActive(false);

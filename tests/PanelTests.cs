@@ -166,14 +166,49 @@ public class PanelTests : GameTest
         Assert.True(on.activeSelf);
 
         panel._turnPanelOn();
-        GameObject magnet = GameObject.FindGameObjectWithTag("Magnet");
-        magnet.GetComponent<Rigidbody2D>().gravityScale = 0;
-        magnet.transform.position = new Vector3(0, 5);
+        GameObject block = null; // a red block drifts into the field
+        World.Build(() =>
+        {
+            block = Scenes.Obj("Block", null, null, 13);
+            block.AddComponent<Rigidbody2D>().gravityScale = 0;
+            block.AddComponent<BoxCollider2D>();
+        });
+        block.transform.position = new Vector3(0, 5);
         World.Run(0.2f);
         Assert.True(hum.isPlaying);
-        magnet.transform.position = new Vector3(-15, 5);
+        block.transform.position = new Vector3(-15, 5);
         World.Run(0.3f);
         Assert.False(hum.isPlaying);
+        NoErrors();
+    }
+
+    [Fact]
+    public void NextHubDoorPowersUpOnceEnoughKeysAreHeld()
+    {
+        TestScenes.Level(controls, new Vector3(-15, 0), withManager: true);
+        GameObject.FindGameObjectWithTag("Manager").GetComponentInChildren<progressManager>().collectKey(1);
+        var digits = new Sprite[10];
+        for (int i = 0; i < 10; i++) digits[i] = new Sprite(i.ToString());
+        nextHubDoor Door(int keys, float x)
+        {
+            nextHubDoor door = null;
+            World.Build(() =>
+            {
+                PanelFunctions p = TestScenes.Panel(new Vector3(x, 8));
+                World.Set(p, "panelIsOn", false);
+                door = Scenes.Add<nextHubDoor>(Scenes.Obj("Next Hub Door"), "numberSprites", digits, "firstNumber", Scenes.Obj("First").AddComponent<SpriteRenderer>(),
+                    "secondNumber", Scenes.Obj("Second").AddComponent<SpriteRenderer>(), "myPanel", p, "keysRequired", keys);
+            });
+            World.Step();
+            return door;
+        }
+        nextHubDoor open = Door(1, 0), shut = Door(12, 10);
+        Assert.True(World.Get<PanelFunctions>(open, "myPanel").panelIsOn);
+        Assert.Equal("0", World.Get<SpriteRenderer>(open, "firstNumber").sprite.name);
+        Assert.Equal("1", World.Get<SpriteRenderer>(open, "secondNumber").sprite.name);
+        Assert.False(World.Get<PanelFunctions>(shut, "myPanel").panelIsOn);
+        Assert.Equal("1", World.Get<SpriteRenderer>(shut, "firstNumber").sprite.name);
+        Assert.Equal("2", World.Get<SpriteRenderer>(shut, "secondNumber").sprite.name);
         NoErrors();
     }
 

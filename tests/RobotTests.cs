@@ -399,7 +399,13 @@ public class RobotTests : GameTest
         Level(new Vector3(1, 0), withManager: true);
         PickUp();
         var button = GameObject.FindGameObjectWithTag("Manager").GetComponentInChildren<uiMagnetButton>();
+        var options = GameObject.FindGameObjectWithTag("Manager").GetComponentInChildren<optionsManagement>();
+        var sprite = World.Get<UnityEngine.UI.Image>(button, "magnetButtonSprite");
         Assert.True(button.magnetIsAwake);
+        Assert.Equal(options.ax_redMagnetColour, sprite.color); // the HUD button follows the held magnet
+        robot.GetComponent<UseMagnet>().OnAction(Pressed);
+        World.Step();
+        Assert.Equal(options.ax_blueMagnetColour, sprite.color);
         Carry.dropObject();
         World.Step();
         World.Build(() =>
@@ -415,6 +421,7 @@ public class RobotTests : GameTest
         Assert.False(magnet.transform.Find("Red Sprite").gameObject.activeSelf);
         Assert.False(magnet.GetComponent<BoxCollider2D>().enabled);
         Assert.False(button.magnetIsAwake);
+        Assert.Equal(Color.gray, sprite.color);
         Assert.True(World.Get<ParticleSystem>(magnet.GetComponent<MagnetDestroy>(), "deathParticles").isPlaying);
         World.Run(1.1f);
         Assert.True(magnet == null);

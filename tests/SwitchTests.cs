@@ -267,6 +267,26 @@ public class SwitchTests : GameTest
     }
 
     [Fact]
+    public void SpinBladeForcesItselfDownOncePushedPastItsLimits()
+    {
+        spinBlade blade = null;
+        World.Build(() =>
+        {
+            GameObject g = Obj("Blade");
+            var body = g.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0;
+            blade = Add<spinBlade>(g, "upOffSet", 1f, "rotateSpeedNormal", 1f, "rotateSpeedFlipping", 500f, "limits", new Vector4(90, 270, 0, 0));
+        });
+        World.Step();
+        Assert.Equal(spinBlade.Direction.Up, blade.targetDirection);
+        blade.GetComponent<Rigidbody2D>().rotation = 100; // pushed past its limit
+        World.Run(0.5f);
+        Assert.Equal(spinBlade.Direction.Down, blade.targetDirection);
+        Assert.InRange(blade.transform.eulerAngles.z, 170, 190); // driven round to point down
+        NoErrors();
+    }
+
+    [Fact]
     public void SpinSwitchAndSwingGate()
     {
         spinSwitch spin = null;
