@@ -27,6 +27,8 @@ public class GameFlowTests : GameTest
         manager = Scenes.Start(controls);
         manager.GetComponent<metaManager>().loadLevel();
         Assert.True(Transitions.transitionActive);
+        Transitions.loadNewLevel(Scenes.Hub, transitionManager.TransitionType.Key); // ignored while one is running
+        Assert.Equal(transitionManager.TransitionType.Magnet, Transitions.currentTransitionType);
         World.Run(4);
 
         Assert.Equal(Scenes.FirstLevel, SceneManager.GetActiveScene().name);
