@@ -26,24 +26,31 @@ public class SwitchTests : GameTest
     static testingLight Light(Transform parent) =>
         Add<testingLight>(Obj("Light", parent), "mySR", Obj("Light Sprite", parent).AddComponent<SpriteRenderer>(), "onSprite", new Sprite("on"), "offSprite", new Sprite("off"), "visuals", Obj("Visuals", parent));
 
+    /// <summary>A floor button: a solid plate with a trigger above it, pressed by crates (layer 6).</summary>
+    buttonsScript FloorButton(bool pressureSensitive, float width)
+    {
+        GameObject root = Obj("Floor Button");
+        Options(root);
+        GameObject plate = Obj("Plate", root.transform);
+        var trigger = plate.AddComponent<BoxCollider2D>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector2(width, 1.5f);
+        plate.AddComponent<BoxCollider2D>().size = new Vector2(width, 0.5f);
+        var button = Add<buttonsScript>(plate, "pressureSensitive", pressureSensitive, "canTrigger", (LayerMask)(1 << 6), "rootPosition", root.transform,
+            "myOptions", root.GetComponent<buttonOptions>(), "upCheckDistance", 0.2f, "pressDistance", 0.2f, "clickDistance", 0.1f, "pressSpeed", 0.1f, "clickSpeed", 0.1f,
+            "releaseSpeed", 0.1f, "pushSFX", plate.AddComponent<AudioSource>(), "releaseSFX", Obj("Release").AddComponent<AudioSource>());
+        button.buttonIsUp = true;
+        return button;
+    }
+
+    static void Drop(string crate, float x) => World.Build(() => Body(crate, new Vector3(x, 2), 6).GetComponent<Rigidbody2D>().gravityScale = 1);
+
     [Fact]
     public void PressureButtonIsPressedWhileSomethingRestsOnIt()
     {
         buttonsScript button = null;
-        World.Build(() =>
-        {
-            GameObject root = Obj("Floor Button");
-            Options(root);
-            GameObject plate = Obj("Plate", root.transform);
-            var trigger = plate.AddComponent<BoxCollider2D>();
-            trigger.isTrigger = true;
-            trigger.size = new Vector2(2, 1.5f);
-            plate.AddComponent<BoxCollider2D>().size = new Vector2(2, 0.5f);
-            button = Add<buttonsScript>(plate, "pressureSensitive", true, "canTrigger", (LayerMask)(1 << 6), "rootPosition", root.transform, "myOptions", root.GetComponent<buttonOptions>(),
-                "upCheckDistance", 0.2f, "pressDistance", 0.2f, "pressSpeed", 0.1f, "releaseSpeed", 0.1f, "pushSFX", plate.AddComponent<AudioSource>(), "releaseSFX", Obj("Release").AddComponent<AudioSource>());
-            button.buttonIsUp = true;
-            Body("Crate", new Vector3(0, 2), 6).GetComponent<Rigidbody2D>().gravityScale = 1;
-        });
+        World.Build(() => button = FloorButton(true, 2));
+        Drop("Crate", 0);
         World.Run(1);
         Assert.True(button.iAmBeingPressed);
         Assert.False(button.buttonIsUp);
@@ -60,25 +67,12 @@ public class SwitchTests : GameTest
     public void ClickButtonTurnsOnThenOffWithEachObjectFromAbove()
     {
         buttonsScript button = null;
-        World.Build(() =>
-        {
-            GameObject root = Obj("Click Button");
-            Options(root);
-            GameObject plate = Obj("Plate", root.transform);
-            var trigger = plate.AddComponent<BoxCollider2D>();
-            trigger.isTrigger = true;
-            trigger.size = new Vector2(4, 1.5f);
-            plate.AddComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
-            button = Add<buttonsScript>(plate, "canTrigger", (LayerMask)(1 << 6), "rootPosition", root.transform, "myOptions", root.GetComponent<buttonOptions>(),
-                "upCheckDistance", 0.2f, "pressDistance", 0.2f, "clickDistance", 0.1f, "pressSpeed", 0.1f, "clickSpeed", 0.1f, "releaseSpeed", 0.1f,
-                "pushSFX", plate.AddComponent<AudioSource>(), "releaseSFX", Obj("Release").AddComponent<AudioSource>());
-            button.buttonIsUp = true;
-        });
-        World.Build(() => Body("First", new Vector3(-1, 2), 6).GetComponent<Rigidbody2D>().gravityScale = 1);
+        World.Build(() => button = FloorButton(false, 4));
+        Drop("First", -1);
         World.Run(1);
         Assert.Equal(new[] { 1, 0 }, counts);
         Assert.False(button.buttonIsUp);
-        World.Build(() => Body("Second", new Vector3(1, 2), 6).GetComponent<Rigidbody2D>().gravityScale = 1);
+        Drop("Second", 1);
         World.Run(1);
         Assert.Equal(new[] { 1, 1 }, counts);
         Assert.True(button.buttonIsUp);
