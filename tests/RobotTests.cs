@@ -274,6 +274,9 @@ public class RobotTests : GameTest
         var editor = magnet.AddComponent<MagnetEditor>();
         editor.flipMagnet();
         Assert.Equal(MagnetState.States.Blue, state.currentState);
+        editor.flipMagnet();
+        Assert.Equal(MagnetState.States.Red, state.currentState);
+        Assert.Equal(Color.red, World.Get<ParticleSystem>(juice, "trailParticles").main.startColor.color); // a red trail again
     }
 
     PanelConnectionData StickToPanel(int[] counts)
@@ -336,9 +339,16 @@ public class RobotTests : GameTest
         magnet.transform.position = new Vector3(10, 0.9f);
         World.Run(0.5f);
         Assert.True(connection.connected);
+        Assert.Equal(new[] { 2, 1 }, counts);
         magnet.transform.position = new Vector3(20, 5);
         World.Step();
         Assert.False(connection.connected);
+        World.Step();
+        Assert.Equal(new[] { 2, 2 }, counts); // the panel is told: its switch lifts
+        magnet.transform.position = new Vector3(10, 0.9f);
+        World.Run(0.5f);
+        Assert.Single(data.connectedMagnets);
+        Assert.Equal(new[] { 3, 2 }, counts);
         NoErrors();
     }
 

@@ -292,6 +292,10 @@ public class SwitchTests : GameTest
             GameObject s = Obj("Spin Switch");
             s.AddComponent<Rigidbody2D>().isKinematic = true;
             spin = Add<spinSwitch>(s, "spinSpeed", 720f);
+            GameObject blade = Obj("Blade", s.transform);
+            blade.transform.localPosition = new Vector3(0, 1);
+            blade.AddComponent<BoxCollider2D>();
+            Add<spinSwitchBlade>(blade, "bladeID", 1);
 
             GameObject root = Obj("Swing Gate");
             root.transform.position = new Vector3(20, 0);
@@ -306,7 +310,10 @@ public class SwitchTests : GameTest
                 "swingLeftSFX", hingeBody.AddComponent<AudioSource>(), "swingRightSFX", Obj("Right SFX").AddComponent<AudioSource>());
         });
         World.Step();
-        spin.flipBlade(1, 1);
+        GameObject crate = null;
+        World.Build(() => (crate = Body("Crate", new Vector3(0, 2.2f), 6)).GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5)); // hits the blade
+        World.Run(0.1f);
+        Object.Destroy(crate);
         World.Run(0.4f);
         Assert.Equal(179, spin.GetComponent<Rigidbody2D>().rotation, 1);
         Assert.True(World.Get<bool>(spin, "upsideDown"));

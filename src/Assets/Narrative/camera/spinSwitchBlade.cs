@@ -3,11 +3,11 @@ using UnityEngine;
 public class spinSwitchBlade : MonoBehaviour
 {
 [SerializeField]private int bladeID;
-private spinBladeScript mySwitch;
+private spinSwitch mySwitch;
     // Start is called before the first frame update
     void Start()
     {
-        mySwitch = GetComponentInParent<spinBladeScript>();
+        mySwitch = GetComponentInParent<spinSwitch>();
     }
 
     // Update is called once per frame
@@ -20,6 +20,7 @@ private spinBladeScript mySwitch;
     {
         var collisionObject = collision.gameObject;
         var collisionLayer = collisionObject.layer;
+        mySwitch.flipBlade(bladeID, collision.relativeVelocity.magnitude);
     }
     
     void OnCollisionExit2D (Collision2D collision)

@@ -56,7 +56,7 @@ public class MagnetConnection : MonoBehaviour
         //Disconnect if no longer connected
         if(connected && !touchingMagneticSurface)
         {
-            DisconnectMagnet(false);
+            DisconnectMagnet(true);
         }
 
         if(connected)

@@ -25,7 +25,7 @@ public class MagnetEditor : MonoBehaviour
         else
         {
             stateScript.makeRed();
-            juiceScript.changeState(false, false);
+            juiceScript.changeState(true, false);
         }
     }
 }

@@ -49,7 +49,6 @@ namespace Character
         public void removePlayerControl()
         {
             PlayerInput pi = GetComponentInParent<PlayerInput>();
-            if (pi == null) pi = GetComponentInChildren<PlayerInput>();
             pi.DeactivateInput();
         }
     }
