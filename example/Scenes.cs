@@ -175,7 +175,9 @@ public static class Scenes
         var body = robot.AddComponent<Rigidbody2D>();
         body.freezeRotation = true;
         robot.AddComponent<CapsuleCollider2D>().size = new Vector2(1, 2);
-        robot.AddComponent<HingeJoint2D>().enabled = false;
+        var hand = robot.AddComponent<HingeJoint2D>();
+        hand.anchor = new Vector2(0, 1.5f); // the holding hands, above the head
+        hand.enabled = false;
         var input = robot.AddComponent<PlayerInput>();
         input.actions = controls;
         input.defaultActionMap = "Player Input";
@@ -227,6 +229,9 @@ public static class Scenes
         box.size = new Vector2(0.8f, 0.8f);
         magnet.AddComponent<FixedJoint2D>().enabled = false;
         GameObject red = Obj("Red Sprite", t), blue = Obj("Blue Sprite", t), poles = Obj("Poles", t, null, 13);
+        var poleField = poles.AddComponent<CircleCollider2D>(); // what the panels' fields (masked by pole layer) act on
+        poleField.isTrigger = true;
+        poleField.radius = 0.4f;
         var redSprite = red.AddComponent<SpriteRenderer>();
         var blueSprite = blue.AddComponent<SpriteRenderer>();
         blue.SetActive(false);
@@ -242,7 +247,7 @@ public static class Scenes
         magnet.AddComponent<MagnetAttraction>();
         Add<MagnetDestroy>(magnet, "myCollider", box, "spriteLayer", red, "pickUpLayer", pickup, "timeUntilReload", 1f,
             "deathParticles", Particles(t, "Death"), "disintegrateParticles", Particles(t, "Disintegrate"), "destroySFX", Sound(t, "Destroy"), "disintegrateSFX", Sound(t, "Disintegrate"),
-            "aboveSquishLayers", (LayerMask)(1 << 3 | 1 << 12), "belowSquishLayers", (LayerMask)(1 << 3 | 1 << 12));
+            "aboveSquishLayers", (LayerMask)(1 << 3), "belowSquishLayers", (LayerMask)(1 << 3)); // ground: the poles' own layers would find the magnet itself
         magnet.AddComponent<MagnetLevelEnd>();
 
         GameObject juice = Obj("Juice", t);

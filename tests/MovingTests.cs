@@ -180,10 +180,15 @@ public class MovingTests : GameTest
         conveyerBeltScript belt = null;
         conveyerBeltOptions options = null;
         SurfaceEffector2D surface = null;
+        Rigidbody2D crate = null;
         World.Build(() =>
         {
             GameObject b = Obj("Belt");
+            b.AddComponent<BoxCollider2D>().size = new Vector2(10, 1);
             surface = b.AddComponent<SurfaceEffector2D>();
+            crate = Obj("Crate").AddComponent<Rigidbody2D>();
+            crate.transform.position = new Vector3(0, 1);
+            crate.gameObject.AddComponent<BoxCollider2D>();
             var connector = b.AddComponent<ConnectMe>();
             options = Add<conveyerBeltOptions>(b, "startingSpeed", 3, "myConnector", connector);
             belt = Add<conveyerBeltScript>(b, "myBox", Add<movingBoxData>(b, "autoMove", true), "mySurface", surface, "myAnim", b.AddComponent<Animator>(),
@@ -208,9 +213,11 @@ public class MovingTests : GameTest
         belt._turnBeltOn();
         World.Run(0.6f);
         Assert.Equal(3, surface.speed);
+        Assert.Equal(3, crate.velocity.x, 3); // the belt carries the crate on it
         belt._flipBelt();
         World.Run(0.6f);
         Assert.Equal(-3, surface.speed);
+        Assert.Equal(-3, crate.velocity.x, 3);
         Assert.False(belt.GetComponent<SpriteRenderer>().flipX);
         belt._flipBeltBack();
         World.Run(0.6f);
@@ -411,6 +418,10 @@ public class MovingTests : GameTest
             body.isKinematic = true;
             body.constraints = RigidbodyConstraints2D.FreezeAll;
             GameObject ultra = Obj("Ultra Magnet");
+            ultra.transform.position = new Vector3(10, 3);
+            var field = ultra.AddComponent<CircleCollider2D>();
+            field.isTrigger = true;
+            field.radius = 15;
             ultra.SetActive(false);
             ender = Add<endTheLevel>(e, "theStopper", body, "theStopperPickup", Obj("Stopper Pickup"), "ultraMagnet", ultra, "ultraMagnetPE", ultra.AddComponent<PointEffector2D>(),
                 "particleFF", Obj("Suction").AddComponent<ParticleSystemForceField>(), "stopperSpeed", 0.3f, "magnetAmpUpSpeed", 0.5f, "levelEndTimer", 1f, "gravStrengthMulti", 10f,
@@ -446,7 +457,7 @@ public class MovingTests : GameTest
         World.Run(0.32f);
         Assert.Equal(2, GameObject.Find("Stopper").transform.position.y, 3);
         Assert.False(robot.GetComponent<Carry>().carryingAnObject);
-        Assert.False(robot.GetComponent<Hurt>().canBeHurt);
+        Vector3 robotAt = robot.transform.position, magnetAt = magnet.transform.position;
         Assert.Equal(RigidbodyConstraints2D.None, magnet.GetComponent<Rigidbody2D>().constraints);
         Assert.True(GameObject.Find("Ultra Magnet").activeSelf);
         Assert.False(GameObject.Find("Stopper").GetComponent<Rigidbody2D>().isKinematic);
@@ -454,6 +465,8 @@ public class MovingTests : GameTest
         Assert.Equal(RigidbodyConstraints2D.None, GameObject.Find("Screw").GetComponent<Rigidbody2D>().constraints);
         Assert.Equal(-300, World.Get<PointEffector2D>(ender, "ultraMagnetPE").forceMagnitude, 1);
         Assert.True(World.Get<ParticleSystemForceField>(ender, "particleFF").gravity.constant > 0);
+        Assert.Equal(robotAt, robot.transform.position); // the ultra magnet pulls the loose magnet, not the robot
+        Assert.True(magnet.transform.position.x > magnetAt.x + 1);
 
         // what reaches the hole is swallowed
         robot.transform.position = new Vector3(30, 0.5f);

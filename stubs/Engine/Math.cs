@@ -120,14 +120,15 @@ namespace UnityEngine
         {
             get
             {
-                float sx = Mathf.Clamp(2 * (w * x - y * z), -1, 1);
-                float ex = Mathf.Asin(sx) * Mathf.Rad2Deg;
-                float ey = Mathf.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)) * Mathf.Rad2Deg;
-                float ez = Mathf.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+                // in double, so that quarter turns come out exact
+                double qx = x, qy = y, qz = z, qw = w, deg = 180 / Math.PI;
+                double ex = Math.Asin(Math.Clamp(2 * (qw * qx - qy * qz), -1, 1)) * deg;
+                double ey = Math.Atan2(2 * (qx * qz + qw * qy), 1 - 2 * (qx * qx + qy * qy)) * deg;
+                double ez = Math.Atan2(2 * (qx * qy + qw * qz), 1 - 2 * (qx * qx + qz * qz)) * deg;
+                return new Vector3(Wrap((float)ex), Wrap((float)ey), Wrap((float)ez));
             }
         }
-        static float Wrap(float a) { a = Mathf.Repeat(a, 360); return a >= 359.9999f ? 0 : a; }
+        static float Wrap(float a) { a = Mathf.Repeat(a, 360); return a >= 359.9999f || a < 0.0001f ? 0 : a; }
 
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics (plain): bodies moved by gravity and velocity, dynamic bodies pushed out of
 // static/kinematic solids along the axis of least overlap, Enter/Stay/Exit trigger and collision messages,
-// ray and overlap queries. Joints and effectors hold their values and move nothing.
+// ray and overlap queries. Joints and effectors do their one job, plainly, after bodies move: hinge and fixed
+// joints bring their anchors together, a target joint pulls as a damped spring, effectors push what they touch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -142,7 +143,13 @@ namespace UnityEngine
         public Rigidbody2D connectedBody { get; set; }
     }
 
-    public class HingeJoint2D : Joint2D
+    public class AnchoredJoint2D : Joint2D
+    {
+        public Vector2 anchor { get; set; }
+        public Vector2 connectedAnchor { get; set; }
+    }
+
+    public class HingeJoint2D : AnchoredJoint2D
     {
         public JointMotor2D motor { get; set; }
         public JointAngleLimits2D limits { get; set; }
@@ -156,7 +163,7 @@ namespace UnityEngine
         }
     }
 
-    public class FixedJoint2D : Joint2D { }
+    public class FixedJoint2D : AnchoredJoint2D { }
 
     public class TargetJoint2D : Joint2D
     {
@@ -171,6 +178,8 @@ namespace UnityEngine
     {
         public int colliderMask { get; set; } = -1;
         public float forceMagnitude { get; set; }
+        public float forceAngle { get; set; }
+        public bool useGlobalAngle { get; set; }
     }
 
     public class SurfaceEffector2D : Behaviour
@@ -180,6 +189,7 @@ namespace UnityEngine
 
     public class PointEffector2D : Behaviour
     {
+        public int colliderMask { get; set; } = -1;
         public float forceMagnitude { get; set; }
     }
 
@@ -382,6 +392,8 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Colliders();
+            Joints(dt);
+            Effectors(colliders, dt);
             preVelocity = bodies.ToDictionary(b => b, b => b.velocity);
             foreach (Rigidbody2D b in bodies.Where(Dynamic))
                 foreach (Collider2D c in colliders.Where(c => !c.isTrigger && Body(c) == b))
@@ -405,6 +417,60 @@ namespace UnityEngine
             touching = now;
             foreach (var pair in before) if (!now.ContainsKey(pair.Key)) Dispatch(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
             foreach (var pair in now) Dispatch(pair.Key.Item1, pair.Key.Item2, pair.Value, before.ContainsKey(pair.Key) ? "Stay" : "Enter");
+        }
+
+        static IEnumerable<T> Active<T>() where T : Behaviour =>
+            World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(b => b.enabled).ToArray();
+
+        static void Joints(float dt)
+        {
+            foreach (AnchoredJoint2D j in Active<AnchoredJoint2D>())
+            {
+                Rigidbody2D own = j.GetComponent<Rigidbody2D>(), other = j.connectedBody;
+                if (own == null || other == null || !other.gameObject.activeInHierarchy) continue;
+                Rigidbody2D moved = Dynamic(other) ? other : Dynamic(own) ? own : null, held = moved == other ? own : other;
+                if (moved == null) continue;
+                if (j is FixedJoint2D) moved.rotation = held.rotation;
+                Vector2 gap = (Vector2)j.transform.TransformPoint(j.anchor) - (Vector2)other.transform.TransformPoint(j.connectedAnchor);
+                moved.position += moved == other ? gap : -gap;
+                moved.velocity = held.velocity;
+            }
+            foreach (TargetJoint2D j in Active<TargetJoint2D>())
+            {
+                Rigidbody2D body = j.GetComponent<Rigidbody2D>();
+                if (!Dynamic(body)) continue;
+                float w = 2 * Mathf.PI * j.frequency;
+                Vector2 force = body.mass * (w * w * (j.target - (Vector2)j.transform.TransformPoint(j.anchor)) - 2 * j.dampingRatio * w * body.velocity);
+                body.velocity += Vector2.ClampMagnitude(force, j.maxForce) / body.mass * dt;
+            }
+        }
+
+        /// <summary>The dynamic bodies with a collider in the mask overlapping a collider of the effector's object.</summary>
+        static IEnumerable<Rigidbody2D> Touched(Behaviour effector, int mask, List<Collider2D> colliders)
+        {
+            List<Collider2D> own = colliders.Where(c => c.gameObject == effector.gameObject).ToList();
+            return colliders.Where(c => Dynamic(Body(c)) && Body(c).gameObject != effector.gameObject && InMask(c, mask) && own.Any(o => Overlaps(Shapes(o), Shapes(c), 0.01f)))
+                            .Select(Body).Distinct().ToList();
+        }
+
+        static void Effectors(List<Collider2D> colliders, float dt)
+        {
+            foreach (AreaEffector2D e in Active<AreaEffector2D>())
+            {
+                float angle = (e.forceAngle + (e.useGlobalAngle ? 0 : e.transform.eulerAngles.z)) * Mathf.Deg2Rad;
+                foreach (Rigidbody2D b in Touched(e, e.colliderMask, colliders))
+                    b.velocity += new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * e.forceMagnitude / b.mass * dt;
+            }
+            foreach (PointEffector2D e in Active<PointEffector2D>())
+                foreach (Rigidbody2D b in Touched(e, e.colliderMask, colliders))
+                    b.velocity += (b.position - (Vector2)e.transform.position).normalized * e.forceMagnitude / b.mass * dt;
+            foreach (SurfaceEffector2D e in Active<SurfaceEffector2D>())
+            {
+                Vector2 along = e.transform.right;
+                foreach (Rigidbody2D b in Touched(e, -1, colliders.Where(c => !c.isTrigger).ToList()))
+                    if (Vector2.Dot(b.position - (Vector2)e.transform.position, e.transform.up) > 0)
+                        b.velocity += along * (e.speed - Vector2.Dot(b.velocity, along));
+            }
         }
 
         static void PushOut(Rigidbody2D body, Collider2D c, Collider2D solid)

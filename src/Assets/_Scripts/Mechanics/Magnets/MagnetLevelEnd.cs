@@ -6,10 +6,8 @@ public class MagnetLevelEnd : MonoBehaviour
     public void endLevel()
     {
         MagnetConnection connectScript = GetComponent<MagnetConnection>();
-        if (connectScript != null)
-        {
-            connectScript.DisconnectMagnet(false);
-        }
+        connectScript.DisconnectMagnet(true);
+        connectScript.attatchTo = ""; //sticks to nothing now
 
         Rigidbody2D myRB = GetComponent<Rigidbody2D>();
         myRB.isKinematic = false;

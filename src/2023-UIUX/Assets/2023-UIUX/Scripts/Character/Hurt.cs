@@ -4,11 +4,12 @@ namespace Character
 {
     public class Hurt : MonoBehaviour
     {
-        [Tooltip("Off once the level ends: the character can't be hurt or pulled by the ultra magnet")] public bool canBeHurt = true;
-
+        //once the level ends the character stays put: the ultra magnet doesn't pull it
         public void endTheLevel()
         {
-            canBeHurt = false;
+            Rigidbody2D myRB = GetComponent<Rigidbody2D>();
+            myRB.velocity = Vector2.zero;
+            myRB.isKinematic = true;
         }
     }
 }
