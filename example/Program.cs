@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Character;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -45,9 +44,9 @@ public static class Program
         GameObject robot = GameObject.FindGameObjectWithTag("Player");
         Console.WriteLine("robot spawned at " + robot.transform.position + " in " + manager.GetComponentInChildren<transitionManager>().DisplayName);
         Console.WriteLine("walking right");
-        robot.GetComponent<Move>().OnMovement(new InputAction.CallbackContext(InputActionPhase.Performed, new Vector2(1, 0)));
+        InputSystem.Press("<Gamepad>/leftStick", new Vector2(1, 0));
         for (int i = 0; i < 300 && !progress.keysCollected[1]; i++) { World.Step(); Watch(); }
-        robot.GetComponent<Move>().OnMovement(new InputAction.CallbackContext(InputActionPhase.Canceled, Vector2.zero));
+        InputSystem.Release("<Gamepad>/leftStick");
         Console.WriteLine("key 1 collected: " + progress.keysCollected[1] + ", saved: " + File.ReadAllText(Path.Combine(Application.persistentDataPath, "ProgessSaveData.json")));
 
         Run(6);

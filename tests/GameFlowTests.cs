@@ -18,9 +18,6 @@ public class GameFlowTests : GameTest
         World.Run(4);
     }
 
-    void Walk(GameObject robot, float x) =>
-        robot.GetComponent<Move>().OnMovement(Ctx(UnityEngine.InputSystem.InputActionPhase.Performed, new Vector2(x, 0)));
-
     [Fact]
     public void PlayFromTheTitleLoadsTheFirstLevelAndSpawnsTheRobot()
     {
@@ -187,8 +184,7 @@ public class GameFlowTests : GameTest
     public void CollectingAKeySavesItAndReturnsToTheHub()
     {
         PlayFirstLevel();
-        GameObject robot = GameObject.FindGameObjectWithTag("Player");
-        Walk(robot, 1);
+        UnityEngine.InputSystem.InputSystem.Press("<Gamepad>/leftStick", new Vector2(1, 0)); // walks into the key
         for (int i = 0; i < 300 && !Progress.keysCollected[1]; i++) World.Step();
 
         Assert.True(Progress.keysCollected[1]);

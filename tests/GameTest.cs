@@ -24,9 +24,14 @@ public abstract class GameTest : IDisposable
         Directory.Delete(folder, true);
     }
 
-    protected static InputAction.CallbackContext Ctx(InputActionPhase phase, object value = null, IInputInteraction interaction = null) =>
-        new InputAction.CallbackContext(phase, value, interaction);
-    protected static InputAction.CallbackContext Pressed => Ctx(InputActionPhase.Performed);
+    protected static InputAction.CallbackContext Pressed => new InputAction.CallbackContext(InputActionPhase.Performed);
+
+    /// <summary>A control pressed and let go.</summary>
+    protected static void Tap(string control)
+    {
+        InputSystem.Press(control);
+        InputSystem.Release(control);
+    }
 
     /// <summary>Nothing thrown inside an engine callback.</summary>
     protected static void NoErrors() => Assert.Empty(World.Exceptions);

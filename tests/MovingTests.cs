@@ -446,14 +446,14 @@ public class MovingTests : GameTest
         World.RegisterScene("W1 Level 2", () => LevelInfo("Level Two", levelManager.Type.Puzzle));
         GameObject robot = GameObject.FindGameObjectWithTag("Player");
         GameObject magnet = GameObject.FindGameObjectWithTag("Magnet");
-        robot.GetComponent<Throw>().OnThrow(Ctx(UnityEngine.InputSystem.InputActionPhase.Started, null, new UnityEngine.InputSystem.Interactions.HoldInteraction()));
+        UnityEngine.InputSystem.InputSystem.Press("<Gamepad>/rightTrigger");
         World.Step();
         Assert.True(robot.GetComponent<Carry>().carryingAnObject);
         magnet.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 
         ender.endThisLevel();
         Assert.Equal(100, GameObject.FindGameObjectWithTag("Static Camera").GetComponent<CinemachineVirtualCamera>().Priority);
-        Assert.False(robot.GetComponent<UnityEngine.InputSystem.PlayerInput>().currentActionMap.enabled);
+        UnityEngine.InputSystem.InputSystem.Press("<Gamepad>/leftStick", new Vector2(1, 0)); // no longer reaches the robot
         World.Run(0.32f);
         Assert.Equal(2, GameObject.Find("Stopper").transform.position.y, 3);
         Assert.False(robot.GetComponent<Carry>().carryingAnObject);

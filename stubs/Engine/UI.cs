@@ -7,33 +7,44 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public class UnityEvent
+    public abstract class UnityEventBase
     {
-        readonly List<UnityAction> persistent = new List<UnityAction>();
-        readonly List<UnityAction> runtime = new List<UnityAction>();
+        List<Delegate> persistent = new List<Delegate>(), runtime = new List<Delegate>();
 
-        /// <summary>Host side: wires a listener the way the inspector does (a persistent call).</summary>
-        public void AddPersistentListener(UnityAction call) => persistent.Add(call);
-        public void AddListener(UnityAction call) => runtime.Add(call);
+        protected void AddPersistent(Delegate call) => persistent.Add(call);
+        protected void AddRuntime(Delegate call) => runtime.Add(call);
         public int GetPersistentEventCount() => persistent.Count;
-        public void Invoke()
-        {
-            foreach (UnityAction a in persistent.Concat(runtime).ToArray())
-            {
-                if (a.Target is Object o && o == null) continue;
-                a();
-            }
-        }
+        /// <summary>The listeners to call: persistent first, none on a destroyed object.</summary>
+        protected Delegate[] Calls() => persistent.Concat(runtime).Where(a => !(a.Target is Object o && o == null)).ToArray();
+
         /// <summary>For Instantiate: persistent calls on objects inside the copied hierarchy go to the copies.</summary>
-        internal UnityEvent CloneFor(Dictionary<Object, Object> map)
+        internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
-            var e = (UnityEvent)Activator.CreateInstance(GetType());
-            foreach (UnityAction a in persistent)
-                e.persistent.Add(a.Target is Object o && map.TryGetValue(o, out Object copy) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), copy, a.Method) : a);
+            var e = (UnityEventBase)MemberwiseClone();
+            e.runtime = new List<Delegate>();
+            e.persistent = persistent.Select(a => a.Target is Object o && map.TryGetValue(o, out Object copy) ? Delegate.CreateDelegate(a.GetType(), copy, a.Method) : a).ToList();
             return e;
         }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        /// <summary>Host side: wires a listener the way the inspector does (a persistent call).</summary>
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
+        public void AddListener(UnityAction call) => AddRuntime(call);
+        public void Invoke() { foreach (UnityAction a in Calls()) a(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        /// <summary>Host side: wires a listener the way the inspector does (a persistent call).</summary>
+        public void AddPersistentListener(UnityAction<T0> call) => AddPersistent(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls()) a(arg0); }
     }
 }
 

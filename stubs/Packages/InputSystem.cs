@@ -1,10 +1,11 @@
 // Stand-in for Unity's Input System package: action assets, maps, actions and bindings with overrides,
-// PlayerInput, callback contexts that the host builds and passes to the scripts' handlers, and interactive
-// rebinding answered by control paths that the host presses (InputSystem.Press).
+// PlayerInput routing the controls that the host presses and releases (InputSystem.Press/Release) to the
+// handlers the scene wired to its action events, control schemes, and interactive rebinding.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using UnityEngine.Events;
 using UnityEngine.InputSystem.Interactions;
 
 namespace UnityEngine.InputSystem
@@ -27,6 +28,13 @@ namespace UnityEngine.InputSystem
 
     public static class InputControlPath
     {
+        // the gamepad's buttons by the short names that the icons are listed under
+        static readonly Dictionary<string, string> padNames = new Dictionary<string, string>
+        {
+            ["buttonSouth"] = "A", ["buttonEast"] = "B", ["buttonWest"] = "X", ["buttonNorth"] = "Y",
+            ["leftShoulder"] = "LB", ["rightShoulder"] = "RB", ["leftTrigger"] = "LT", ["rightTrigger"] = "RT",
+        };
+
         [Flags] public enum HumanReadableStringOptions { None = 0, OmitDevice = 2 }
 
         /// <summary>The control name of a path in title case: "&lt;Keyboard&gt;/leftShift" -> "Left Shift".</summary>
@@ -36,6 +44,7 @@ namespace UnityEngine.InputSystem
             if (!path.Contains('/')) return path;
             string device = path.Substring(0, path.IndexOf('/')).Trim('<', '>');
             string control = path.Substring(path.LastIndexOf('/') + 1);
+            if (device == "Gamepad" && padNames.TryGetValue(control, out string shortName)) control = shortName;
             var words = new System.Text.StringBuilder();
             for (int i = 0; i < control.Length; i++)
             {
@@ -52,9 +61,14 @@ namespace UnityEngine.InputSystem
     {
         readonly List<InputBinding> bindingList = new List<InputBinding>();
         public string name { get; }
+        /// <summary>"Hold" gives the action a HoldInteraction.</summary>
+        public string interactions { get; set; }
         public InputActionMap actionMap { get; internal set; }
         public IReadOnlyList<InputBinding> bindings => bindingList;
         public bool enabled => actionMap != null && actionMap.enabled;
+        internal InputActionPhase phase = InputActionPhase.Waiting;
+        internal object value;
+        internal int presses;
 
         public InputAction(string name, params string[] bindingPaths)
         {
@@ -62,8 +76,22 @@ namespace UnityEngine.InputSystem
             foreach (string p in bindingPaths) bindingList.Add(new InputBinding(p));
         }
 
-        public string GetBindingDisplayString(InputBinding.DisplayStringOptions options = 0) =>
-            bindingList.Count == 0 ? "" : bindingList[0].ToDisplayString(options);
+        /// <summary>The binding of the current control scheme's device (the first one where no PlayerInput set a scheme).</summary>
+        public string GetBindingDisplayString(InputBinding.DisplayStringOptions options = 0)
+        {
+            string scheme = actionMap?.asset?.controlScheme;
+            return bindingList.Where(b => scheme == null || InputSystem.Scheme(b.effectivePath) == scheme).Select(b => b.ToDisplayString(options)).FirstOrDefault() ?? "";
+        }
+
+        internal void Change(InputActionPhase to)
+        {
+            phase = to;
+            IInputInteraction interaction = interactions == "Hold" ? new HoldInteraction() : null;
+            InputSystem.Deliver(this, new CallbackContext(to, to == InputActionPhase.Canceled ? null : value, interaction));
+            if (to == InputActionPhase.Canceled) phase = InputActionPhase.Waiting;
+        }
+        /// <summary>An action in progress is canceled when its map is disabled.</summary>
+        internal void Cancel() { if (phase == InputActionPhase.Started || phase == InputActionPhase.Performed) Change(InputActionPhase.Canceled); }
 
         public void ApplyBindingOverride(int index, string path)
         {
@@ -97,6 +125,7 @@ namespace UnityEngine.InputSystem
     public class InputActionMap
     {
         public string name { get; }
+        public InputActionAsset asset { get; internal set; }
         public List<InputAction> actions { get; } = new List<InputAction>();
         public bool enabled { get; private set; }
         public InputActionMap(string name, params InputAction[] actions)
@@ -105,7 +134,7 @@ namespace UnityEngine.InputSystem
             foreach (InputAction a in actions) { a.actionMap = this; this.actions.Add(a); }
         }
         public void Enable() => enabled = true;
-        public void Disable() => enabled = false;
+        public void Disable() { foreach (InputAction a in actions) a.Cancel(); enabled = false; }
         public InputAction FindAction(string actionName) => actions.FirstOrDefault(a => a.name == actionName);
     }
 
@@ -113,10 +142,13 @@ namespace UnityEngine.InputSystem
     {
         public List<InputActionMap> actionMaps { get; } = new List<InputActionMap>();
         public bool enabled => actionMaps.Any(m => m.enabled);
+        /// <summary>The scheme the PlayerInput masks the bindings by.</summary>
+        internal string controlScheme;
         public static InputActionAsset Create(params InputActionMap[] maps)
         {
             var asset = CreateInstance<InputActionAsset>();
             asset.actionMaps.AddRange(maps);
+            foreach (InputActionMap m in maps) m.asset = asset;
             return asset;
         }
         public void Enable() { foreach (InputActionMap m in actionMaps) m.Enable(); }
@@ -166,13 +198,30 @@ namespace UnityEngine.InputSystem
         }
     }
 
+    // "Invoke Unity Events": each action's event calls the handlers that the scene wired to it.
     public class PlayerInput : MonoBehaviour
     {
+        [Serializable]
+        public class ActionEvent : UnityEvent<InputAction.CallbackContext>
+        {
+            public string actionName { get; set; }
+            public ActionEvent(string actionName) { this.actionName = actionName; }
+        }
+        [Serializable] public class ControlsChangedEvent : UnityEvent<PlayerInput> { }
+
+        string scheme = "Keyboard";
         public InputActionAsset actions { get; set; }
-        public string currentControlScheme { get; set; } = "Keyboard";
+        public string currentControlScheme { get => scheme; set { scheme = value; if (actions != null) actions.controlScheme = value; } }
         public string defaultActionMap { get; set; }
         public InputActionMap currentActionMap { get; private set; }
-        void OnEnable() { if (actions != null && currentActionMap == null && defaultActionMap != null) SwitchCurrentActionMap(defaultActionMap); }
+        public List<ActionEvent> actionEvents { get; set; } = new List<ActionEvent>();
+        public ControlsChangedEvent controlsChangedEvent { get; set; } = new ControlsChangedEvent();
+        void OnEnable()
+        {
+            if (actions == null) return;
+            actions.controlScheme = scheme;
+            if (currentActionMap == null && defaultActionMap != null) SwitchCurrentActionMap(defaultActionMap);
+        }
         public void SwitchCurrentActionMap(string mapName)
         {
             currentActionMap?.Disable();
@@ -192,10 +241,46 @@ namespace UnityEngine.InputSystem
         public static InputSettings settings { get; set; } = new InputSettings();
         internal static readonly List<InputActionRebindingExtensions.RebindingOperation> listening = new List<InputActionRebindingExtensions.RebindingOperation>();
 
-        /// <summary>Host side: a control is pressed (answers any rebinding that is listening).</summary>
-        public static void Press(string controlPath)
+        /// <summary>"Gamepad" for a gamepad's control, else "Keyboard".</summary>
+        internal static string Scheme(string controlPath) => controlPath != null && controlPath.StartsWith("<Gamepad>") ? "Gamepad" : "Keyboard";
+
+        static List<PlayerInput> Players() =>
+            World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<PlayerInput>()).Where(p => p.enabled && p.actions != null).ToList();
+
+        static List<InputAction> BoundTo(string controlPath) =>
+            Players().Select(p => p.actions).Distinct().SelectMany(a => a.actionMaps).Where(m => m.enabled).SelectMany(m => m.actions)
+                     .Where(a => a.bindings.Any(b => string.Equals(b.effectivePath, controlPath, StringComparison.OrdinalIgnoreCase))).ToList();
+
+        internal static void Deliver(InputAction action, InputAction.CallbackContext context)
+        {
+            foreach (PlayerInput p in Players().Where(p => p.actions == action.actionMap.asset))
+                foreach (PlayerInput.ActionEvent e in p.actionEvents.Where(e => e.actionName == action.name)) e.Invoke(context);
+        }
+
+        /// <summary>Host side: a control is pressed with its value (a stick's Vector2; a button reads 1). It answers any
+        /// rebinding that is listening, switches the control scheme to its device, and starts the actions bound to it.</summary>
+        public static void Press(string controlPath, object value = null)
         {
             foreach (var op in listening.ToArray()) op.Offer(controlPath);
+            foreach (PlayerInput p in Players().Where(p => p.currentControlScheme != Scheme(controlPath)))
+            {
+                p.currentControlScheme = Scheme(controlPath);
+                p.controlsChangedEvent.Invoke(p);
+            }
+            foreach (InputAction a in BoundTo(controlPath))
+            {
+                a.value = value ?? 1f;
+                int press = ++a.presses;
+                a.Change(InputActionPhase.Started);
+                if (a.interactions != "Hold") a.Change(InputActionPhase.Performed);
+                else World.Later(settings.defaultHoldTime, () => { if (a.presses == press && a.phase == InputActionPhase.Started && a.enabled) a.Change(InputActionPhase.Performed); });
+            }
+        }
+
+        /// <summary>Host side: a control is let go: the actions it holds are canceled.</summary>
+        public static void Release(string controlPath)
+        {
+            foreach (InputAction a in BoundTo(controlPath)) a.Cancel();
         }
     }
 

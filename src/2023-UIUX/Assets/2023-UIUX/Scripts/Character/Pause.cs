@@ -13,6 +13,7 @@ namespace Character
             GameObject manager = GameObject.FindGameObjectWithTag("Manager");
             if (context.performed && manager != null)
             {
+                manager.GetComponentInChildren<uiManagement>().getCharacter();
                 manager.GetComponentInChildren<uiManagement>().openPauseMenu();
             }
         }
