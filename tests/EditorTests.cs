@@ -307,7 +307,11 @@ public class EditorTests : GameTest
             text.text = "Hi!";
             Add<textBounceTest>(text.gameObject, "animateSpeed", 0.5f);
         });
+        text.ForceMeshUpdate();
+        Vector3[] laidOut = text.mesh.vertices;
         World.Step();
+        Assert.Equal("spin".GetHashCode(), anim.playedState); // the fan's own state, started at a random offset
+        Assert.InRange(anim.playedTime, 0, 1);
         Transform shadow = shadows.transform.Find("Tilemap Shadow");
         Assert.NotNull(shadow);
         Assert.Equal(new Vector3(0, -0.8f), shadow.localPosition);
@@ -319,8 +323,7 @@ public class EditorTests : GameTest
 
         World.Run(0.2f);
         Vector3[] vertices = text.canvasRenderer.mesh.vertices;
-        Assert.Equal(12, vertices.Length);
-        Assert.True(vertices[0].y > 1); // the letters have risen
+        for (int i = 0; i < laidOut.Length; i++) Assert.True(vertices[i].y > laidOut[i].y + 1); // every letter has risen
         NoErrors();
     }
 }

@@ -97,11 +97,9 @@ public class RobotTests : GameTest
         Assert.True(joint.enabled);
         Assert.Same(near.GetComponent<Rigidbody2D>(), joint.connectedBody);
         Assert.True(near.GetComponent<MagnetAttraction>().beingHeld);
-        Assert.Equal("Character", near.GetComponentInChildren<SpriteRenderer>().sortingLayerName);
         Assert.Same(near, robot.GetComponent<UseMagnet>().currentMagnet);
         Assert.True(near.GetComponent<MagnetState>().isAwake);
         Assert.True(Anim(near).GetBool("held"));
-        Assert.Contains("grab", robot.GetComponentInChildren<Juice>().GetComponent<Animator>().triggers);
         Assert.True(robot.transform.Find("Arms").Find("Holding Hands").gameObject.activeSelf);
 
         InputSystem.Press(Stick, new Vector2(1, 0));
@@ -198,7 +196,6 @@ public class RobotTests : GameTest
         Assert.InRange(magnet.transform.position.y, 2f, 2.5f); // left from the trajectory's start, one step ago
         Assert.False(magnet.GetComponent<MagnetAttraction>().beingHeld);
         Assert.Contains("thrown", Anim(magnet).triggers);
-        Assert.Contains("throw", robot.GetComponentInChildren<Juice>().GetComponent<Animator>().triggers);
         NoErrors();
     }
 

@@ -123,7 +123,10 @@ namespace UnityEngine
         public void SetTrigger(string n) { parameters[n] = true; triggers.Add(n); }
         public float GetFloat(string n) => parameters.TryGetValue(n, out object v) && v is float f ? f : 0;
         public bool GetBool(string n) => parameters.TryGetValue(n, out object v) && v is bool b && b;
-        public void Play(int stateHash, int layer, float normalizedTime) { }
+        /// <summary>The state and normalized time that Play was last given (the host reads them).</summary>
+        public int playedState;
+        public float playedTime;
+        public void Play(int stateHash, int layer, float normalizedTime) { playedState = stateHash; playedTime = normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = currentState };
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) => new[] { new AnimatorClipInfo() };
     }
