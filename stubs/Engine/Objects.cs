@@ -30,7 +30,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
 
         public static void Destroy(Object o) => World.Destroy(o);
-        public static void Destroy(Object o, float delay) => World.Destroy(o, delay);
         public static void DestroyImmediate(Object o) => World.DestroyNow(o);
         public static void DontDestroyOnLoad(Object o)
         {
@@ -39,9 +38,7 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object => World.Instantiate(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => World.Instantiate(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => World.Instantiate(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => World.Instantiate(original, parent, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -58,11 +55,9 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -106,7 +101,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => transform.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();

@@ -128,7 +128,6 @@ namespace UnityEngine
     public struct JointMotor2D
     {
         public float motorSpeed { get; set; }
-        public float maxMotorTorque { get; set; }
     }
 
     [Serializable]
@@ -178,8 +177,8 @@ namespace UnityEngine
     {
         public int colliderMask { get; set; } = -1;
         public float forceMagnitude { get; set; }
+        /// <summary>Relative to the effector's rotation.</summary>
         public float forceAngle { get; set; }
-        public bool useGlobalAngle { get; set; }
     }
 
     public class SurfaceEffector2D : Behaviour
@@ -457,7 +456,7 @@ namespace UnityEngine
         {
             foreach (AreaEffector2D e in Active<AreaEffector2D>())
             {
-                float angle = (e.forceAngle + (e.useGlobalAngle ? 0 : e.transform.eulerAngles.z)) * Mathf.Deg2Rad;
+                float angle = (e.forceAngle + e.transform.eulerAngles.z) * Mathf.Deg2Rad;
                 foreach (Rigidbody2D b in Touched(e, e.colliderMask, colliders))
                     b.velocity += new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * e.forceMagnitude / b.mass * dt;
             }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) => this.name = name;
     }
 
@@ -46,7 +45,6 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[2];
         public int positionCount { get => positions.Length; set => System.Array.Resize(ref positions, value); }
-        public Color color { get; set; } = Color.white;
         public float startWidth { get; set; } = 1;
         public float endWidth { get; set; } = 1;
         public void SetPosition(int i, Vector3 p) { if (i >= positions.Length) positionCount = i + 1; positions[i] = p; }
@@ -201,7 +199,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
+    public enum ParticleSystemRenderMode { Billboard }
 
     public class ParticleSystemRenderer : Renderer
     {
@@ -213,7 +211,7 @@ namespace UnityEngine
         public ParticleSystem.MinMaxCurve gravity { get; set; }
     }
 
-    public enum ParticleSystemStopBehavior { StopEmitting, StopEmittingAndClear }
+    public enum ParticleSystemStopBehavior { StopEmitting }
 }
 
 namespace UnityEngine.Audio

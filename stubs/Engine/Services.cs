@@ -50,7 +50,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         internal static float unscaledTime { get; private set; }
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float unscaledDeltaTime { get; private set; } = Frame;
         public static float fixedDeltaTime { get; set; } = Frame;
         internal static bool inFixedStep;
         static float frameDelta = Frame;
@@ -59,7 +58,6 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             frameDelta = Frame * timeScale;
-            unscaledDeltaTime = Frame;
             time += frameDelta;
             unscaledTime += Frame;
         }
@@ -117,34 +115,24 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(obj.GetType()))
             {
                 w.WritePropertyName(f.Name);
-                WriteValue(w, f.GetValue(obj), f.FieldType);
+                WriteValue(w, f.GetValue(obj));
             }
             w.WriteEndObject();
         }
 
-        static void WriteValue(Utf8JsonWriter w, object v, Type t)
+        // the saved data holds bools, floats, ints and arrays of them
+        static void WriteValue(Utf8JsonWriter w, object v)
         {
             switch (v)
             {
                 case bool b: w.WriteBooleanValue(b); return;
-                case string s: w.WriteStringValue(s); return;
                 case float f: w.WriteNumberValue(f); return;
-                case double d: w.WriteNumberValue(d); return;
                 case int i: w.WriteNumberValue(i); return;
-                case long l: w.WriteNumberValue(l); return;
-                case Enum e: w.WriteNumberValue(Convert.ToInt32(e)); return;
-                case IList list:
+                case Array list:
                     w.WriteStartArray();
-                    Type item = t.IsArray ? t.GetElementType() : t.GetGenericArguments().FirstOrDefault() ?? typeof(object);
-                    foreach (object o in list) WriteValue(w, o, item);
+                    foreach (object o in list) WriteValue(w, o);
                     w.WriteEndArray();
                     return;
-                case null:
-                    if (t == typeof(string)) w.WriteStringValue("");
-                    else if (t.IsArray || typeof(IList).IsAssignableFrom(t)) { w.WriteStartArray(); w.WriteEndArray(); }
-                    else { w.WriteStartObject(); w.WriteEndObject(); }
-                    return;
-                default: WriteObject(w, v); return;
             }
         }
 
@@ -167,29 +155,13 @@ namespace UnityEngine
         static object ReadValue(JsonElement e, Type t)
         {
             if (t == typeof(bool)) return e.GetBoolean();
-            if (t == typeof(string)) return e.GetString();
             if (t == typeof(float)) return e.GetSingle();
-            if (t == typeof(double)) return e.GetDouble();
             if (t == typeof(int)) return e.GetInt32();
-            if (t == typeof(long)) return e.GetInt64();
-            if (t.IsEnum) return Enum.ToObject(t, e.GetInt32());
-            if (t.IsArray)
-            {
-                Type item = t.GetElementType();
-                var items = e.EnumerateArray().Select(x => ReadValue(x, item)).ToArray();
-                Array arr = Array.CreateInstance(item, items.Length);
-                for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
-                return arr;
-            }
-            if (typeof(IList).IsAssignableFrom(t))
-            {
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (JsonElement x in e.EnumerateArray()) list.Add(ReadValue(x, t.GetGenericArguments()[0]));
-                return list;
-            }
-            object obj = RuntimeHelpers.GetUninitializedObject(t);
-            ReadInto(e, obj);
-            return obj;
+            Type item = t.GetElementType();
+            var items = e.EnumerateArray().Select(x => ReadValue(x, item)).ToArray();
+            Array arr = Array.CreateInstance(item, items.Length);
+            for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
+            return arr;
         }
     }
 
@@ -199,12 +171,9 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawWireCube(Vector3 c, Vector3 s) { }
-        public static void DrawCube(Vector3 c, Vector3 s) { }
         public static void DrawWireSphere(Vector3 c, float r) { }
-        public static void DrawSphere(Vector3 c, float r) { }
         public static void DrawIcon(Vector3 c, string name) { }
         public static void DrawIcon(Vector3 c, string name, bool allowScaling) { }
-        public static void DrawIcon(Vector3 c, string name, bool allowScaling, Color tint) { }
     }
 }
 

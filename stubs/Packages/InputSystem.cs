@@ -10,12 +10,12 @@ using UnityEngine.InputSystem.Interactions;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public enum InputActionPhase { Waiting, Started, Performed, Canceled }
     public interface IInputInteraction { }
 
     public struct InputBinding
     {
-        [Flags] public enum DisplayStringOptions { DontUseShortDisplayNames = 1, DontOmitDevice = 2, DontIncludeInteractions = 4, IgnoreBindingOverrides = 8 }
+        [Flags] public enum DisplayStringOptions { DontIncludeInteractions = 4, IgnoreBindingOverrides = 8 }
 
         public string path { get; set; }
         public string overridePath { get; set; }
