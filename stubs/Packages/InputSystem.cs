@@ -211,11 +211,11 @@ namespace UnityEngine.InputSystem
 
         string scheme = "Keyboard";
         public InputActionAsset actions { get; set; }
-        public string currentControlScheme { get => scheme; set { scheme = value; if (actions != null) actions.controlScheme = value; } }
+        public string currentControlScheme { get => scheme; internal set { scheme = value; if (actions != null) actions.controlScheme = value; } }
         public string defaultActionMap { get; set; }
         public InputActionMap currentActionMap { get; private set; }
-        public List<ActionEvent> actionEvents { get; set; } = new List<ActionEvent>();
-        public ControlsChangedEvent controlsChangedEvent { get; set; } = new ControlsChangedEvent();
+        public List<ActionEvent> actionEvents { get; } = new List<ActionEvent>();
+        public ControlsChangedEvent controlsChangedEvent { get; } = new ControlsChangedEvent();
         void OnEnable()
         {
             if (actions == null) return;
