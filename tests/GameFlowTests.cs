@@ -2,6 +2,7 @@
 using System.IO;
 using Character;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -73,26 +74,28 @@ public class GameFlowTests : GameTest
     {
         PlayFirstLevel();
         GameObject oldRobot = GameObject.FindGameObjectWithTag("Player");
-        resetLevel reset = null;
-        World.Build(() => reset = Scenes.Add<resetLevel>(manager, "resetButton", Scenes.Rect("Reset Button", manager.transform).transform));
-        World.Step();
+        RectTransform button = World.Get<RectTransform>(manager.GetComponentInChildren<resetLevel>(), "resetButton");
 
-        reset.startReset();
-        World.Run(0.5f);
-        Assert.True(World.Get<RectTransform>(reset, "resetButton").localScale.x > 1.4f);
-        reset.stopReset();
+        InputSystem.Press("<Keyboard>/r");
+        World.Run(0.3f);
+        Assert.True(button.localScale.x > 1.2f);
+        InputSystem.Release("<Keyboard>/r"); // let go before the hold time: no reset
         World.Step();
-        Assert.Equal(Vector3.one, World.Get<RectTransform>(reset, "resetButton").localScale);
+        Assert.Equal(Vector3.one, button.localScale);
+        Assert.False(Transitions.transitionActive);
 
-        reset.Reset();
+        InputSystem.Press("<Gamepad>/buttonNorth");
+        World.Run(0.4f);
         Assert.Equal(transitionManager.TransitionType.Reset, Transitions.currentTransitionType);
         World.Run(0.5f);
+        InputSystem.Release("<Gamepad>/buttonNorth");
         Assert.True(oldRobot == null);
         Assert.Equal(Scenes.FirstLevel, SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
         Assert.Equal(10, GameObject.FindGameObjectWithTag("Follow Camera").GetComponent<Cinemachine.CinemachineVirtualCamera>().Priority);
         World.Run(1);
         Assert.False(Transitions.transitionActive);
+        Assert.Equal(Vector3.one, button.localScale);
         NoErrors();
     }
 
@@ -100,11 +103,13 @@ public class GameFlowTests : GameTest
     public void ResetDoesNothingOutsideAPuzzleLevel()
     {
         manager = Scenes.Start(controls);
-        resetLevel reset = null;
-        World.Build(() => reset = Scenes.Add<resetLevel>(manager, "resetButton", Scenes.Rect("Reset Button", manager.transform).transform));
-        World.Step();
-        reset.Reset();
+        Transitions.loadNewLevel(Scenes.Hub, transitionManager.TransitionType.Key);
+        World.Run(4);
+        GameObject robot = GameObject.FindGameObjectWithTag("Player");
+        InputSystem.Press("<Keyboard>/r");
+        World.Run(1);
         Assert.False(Transitions.transitionActive);
+        Assert.True(robot != null);
     }
 
     [Fact]

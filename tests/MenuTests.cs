@@ -229,10 +229,15 @@ public class MenuTests : GameTest
         var hud = manager.GetComponentInChildren<UIButtonManager>();
         Assert.Equal("R", World.Get<Text>(hud, "resetKey").text);
         Assert.Same(finder.buttonSprites[27], World.Get<Image>(hud, "magnetButtonKey").sprite);
+        manager.GetComponent<metaManager>().loadLevel(); // a robot that hears the controls change
+        World.Run(4);
         controls.FindAction("Action").ApplyBindingOverride(1, "<Keyboard>/x");
-        hud.swapControlType(false);
+        Tap("<Gamepad>/buttonEast");
         Assert.Equal("X", World.Get<Text>(hud, "magnetKey").text);
         Assert.False(World.Get<GameObject>(hud, "magnetKeyboardOverlay").activeSelf);
+        Assert.Same(finder.buttonSprites[9], World.Get<Image>(hud, "resetButton").sprite); // Y
+        Tap("<Keyboard>/k");
+        Assert.True(World.Get<GameObject>(hud, "resetKeyboardOverlay").activeSelf);
         hud.hideButtons();
         World.Run(0.4f);
         Assert.Equal(170, hud.transform.localPosition.y, 2);
@@ -267,6 +272,7 @@ public class MenuTests : GameTest
         Tap("<Gamepad>/buttonSouth"); // the pad's icons from now on
         walker.transform.position = Vector3.zero;
         World.Run(0.5f);
+        Assert.False(World.Get<GameObject>(popup, "keyboardOverlay").activeSelf);
         Assert.Equal(1, popup.tutorialToShow);
         Assert.Equal("Switch the magnet's colour", World.Get<TextMeshProUGUI>(popup, "tutorialText").text);
         Assert.Same(finder.buttonSprites[38], World.Get<Image>(popup, "keyImage").sprite); // one letter: drawn on an empty key
@@ -275,6 +281,8 @@ public class MenuTests : GameTest
         Assert.Same(finder.buttonSprites[12], World.Get<Image>(popup, "controllerImage").sprite); // A
         Assert.Equal("RT to throw", GameObject.Find("Text").GetComponent<Text>().text);
         Assert.Same(finder.buttonSprites[12], GameObject.Find("Prompt").GetComponent<SpriteRenderer>().sprite);
+        Tap("<Keyboard>/k"); // the open popup shows the keys again
+        Assert.True(World.Get<GameObject>(popup, "keyboardOverlay").activeSelf);
         walker.transform.position = new Vector3(50, 0);
         World.Run(0.5f);
         Assert.Equal(-550, popup.transform.localPosition.y, 2);

@@ -170,6 +170,7 @@ public class RobotTests : GameTest
     [Fact]
     public void AimingThenLettingGoThrowsTheMagnetAlongTheAim()
     {
+        World.Build(() => Scenes.Obj("Main Camera", null, "MainCamera").AddComponent<Camera>());
         Level(new Vector3(1, 0));
         PickUp();
         InputSystem.Press(Trigger);
@@ -196,6 +197,23 @@ public class RobotTests : GameTest
         Assert.InRange(magnet.transform.position.y, 2f, 2.5f); // left from the trajectory's start, one step ago
         Assert.False(magnet.GetComponent<MagnetAttraction>().beingHeld);
         Assert.Contains("thrown", Anim(magnet).triggers);
+
+        // on the keyboard the mouse aims: at the screen's bottom right corner, down and to the right
+        InputSystem.Release(Stick);
+        World.Run(2);
+        magnet.transform.position = robot.transform.position + Vector3.right;
+        body.velocity = Vector2.zero;
+        World.Run(0.3f);
+        Tap("<Keyboard>/space");
+        World.Step();
+        InputSystem.Press("<Keyboard>/space");
+        World.Run(0.5f);
+        InputSystem.Press("<Mouse>/position", new Vector2(1920, 0));
+        World.Step();
+        InputSystem.Release("<Keyboard>/space");
+        World.Step();
+        Assert.False(Carry.carryingAnObject);
+        Assert.True(body.velocity.x > 10 && body.velocity.y < -5, body.velocity.ToString());
         NoErrors();
     }
 

@@ -698,6 +698,12 @@ namespace Character
         public void OnControlsChange(UnityEngine.InputSystem.PlayerInput pi)
         {
             usingGamepad = pi.currentControlScheme.Equals("Gamepad") ? true : false;
+            GameObject manager = GameObject.FindGameObjectWithTag("Manager");
+            if (manager != null)
+            {
+                manager.GetComponentInChildren<UIButtonManager>().swapControlType(!usingGamepad);
+                manager.GetComponentInChildren<tutorialPopup>().swapControlType(!usingGamepad);
+            }
         }
     }
 }
