@@ -219,6 +219,11 @@ public class MovingTests : GameTest
         Assert.Equal(-3, surface.speed);
         Assert.Equal(-3, crate.velocity.x, 3);
         Assert.False(belt.GetComponent<SpriteRenderer>().flipX);
+        belt._turnBeltOff();
+        World.Run(0.6f);
+        belt._turnBeltOn(); // still flipped
+        World.Run(0.6f);
+        Assert.Equal(-3, crate.velocity.x, 3);
         belt._flipBeltBack();
         World.Run(0.6f);
         Assert.Equal(3, surface.speed);

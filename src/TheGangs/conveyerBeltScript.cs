@@ -85,14 +85,14 @@ public class conveyerBeltScript : MonoBehaviour
             }
 
 
-            changing = DOTween.To(() => beltSpeed, x => beltSpeed = x, startingBeltSpeed, turnOnOffTime).OnComplete(completeTurnOn);
+            changing = DOTween.To(() => beltSpeed, x => beltSpeed = x, beltFlipped ? -startingBeltSpeed : startingBeltSpeed, turnOnOffTime).OnComplete(completeTurnOn);
         }
         
     }
 
     void completeTurnOn()
     {
-        beltSpeed = startingBeltSpeed;
+        beltSpeed = beltFlipped ? -startingBeltSpeed : startingBeltSpeed;
     }
 
 
