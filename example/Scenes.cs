@@ -364,6 +364,7 @@ public static class Scenes
     public static GameObject Start(InputActionAsset controls)
     {
         World.Reset("Title Screen");
+        Physics2D.IgnoreLayerCollision(15, 10, true); // the project's layer matrix: a magnet stuck to a mighty magnet lets the player through
         GameObject manager = null;
         World.Build(() => manager = TitleScreen(controls));
         Register(controls);

@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
     {
         Scenes.ShipData(folder);
         World.Reset();
+        Physics2D.IgnoreLayerCollision(15, 10, true); // the project's layer matrix, as the start sets it
     }
 
     public void Dispose()

@@ -318,7 +318,9 @@ public class SwitchTests : GameTest
         Assert.Equal(179, spin.GetComponent<Rigidbody2D>().rotation, 1);
         Assert.True(World.Get<bool>(spin, "upsideDown"));
         spin.flipBlade(1, 1);
-        World.Run(0.4f);
+        World.Run(0.1f);
+        Assert.InRange(spin.GetComponent<Rigidbody2D>().rotation, -179, 0); // from -179 up through -90 to 1, not down from 181
+        World.Run(0.3f);
         Assert.Equal(1, spin.GetComponent<Rigidbody2D>().rotation, 1);
         Assert.False(World.Get<bool>(spin, "upsideDown"));
 

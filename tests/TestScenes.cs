@@ -65,6 +65,7 @@ public static class TestScenes
             var effector = e.AddComponent<AreaEffector2D>();
             effector.forceAngle = 90; // toward the panel
             effector.forceMagnitude = 30;
+            effector.colliderMask = red ? 1 << 12 : 1 << 13; // the other colour's poles
             return e;
         }
         GameObject field = Obj("Field", t);
