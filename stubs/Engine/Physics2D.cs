@@ -1,8 +1,8 @@
 // Stand-in for Unity's 2D physics (plain): bodies moved by gravity and velocity, dynamic bodies pushed out of
-// static/kinematic solids along the axis of least overlap (fast ones on the way), Enter/Stay/Exit trigger and collision messages,
-// ray and overlap queries. Joints and effectors do their one job, plainly, through velocities: hinge and fixed
-// joints give a body the velocity that brings their anchors together (solids still stop it), a target joint pulls
-// as a damped spring, effectors push what they touch.
+// static/kinematic solids along the axis of least overlap (fast ones on the way), Enter/Stay/Exit trigger and
+// collision messages, ray and overlap queries. Joints and effectors do their one job, plainly, through velocities:
+// hinge and fixed joints give a body the velocity that brings their anchors together (solids still stop it), a
+// target joint pulls as a damped spring, effectors push what they touch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
