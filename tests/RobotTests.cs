@@ -13,17 +13,17 @@ public class RobotTests : GameTest
     const string Trigger = "<Gamepad>/rightTrigger", Stick = "<Gamepad>/leftStick", ActionButton = "<Gamepad>/buttonSouth";
 
     void Level(Vector3 magnetAt, bool withManager = false) => (robot, magnet) = TestScenes.Level(controls, magnetAt, withManager);
-    void PickUp()
+    void PickUp(string control = Trigger)
     {
-        InputSystem.Press(Trigger);
+        InputSystem.Press(control);
         World.Step();
-        InputSystem.Release(Trigger);
+        InputSystem.Release(control);
         World.Step();
     }
     /// <summary>The throw input held past the hold time: aiming.</summary>
-    void Aim()
+    void Aim(string control = Trigger)
     {
-        InputSystem.Press(Trigger);
+        InputSystem.Press(control);
         World.Run(0.5f);
     }
     static Animator Anim(GameObject magnet) => magnet.GetComponentInChildren<MagnetJuice>().GetComponent<Animator>();
@@ -205,10 +205,8 @@ public class RobotTests : GameTest
         magnet.transform.position = robot.transform.position + Vector3.right;
         body.velocity = Vector2.zero;
         World.Run(0.3f);
-        Tap("<Keyboard>/space");
-        World.Step();
-        InputSystem.Press("<Keyboard>/space");
-        World.Run(0.5f);
+        PickUp("<Keyboard>/space");
+        Aim("<Keyboard>/space");
         InputSystem.Press("<Mouse>/position", new Vector2(1920, 0));
         World.Step();
         InputSystem.Release("<Keyboard>/space");
