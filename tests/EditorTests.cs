@@ -324,6 +324,10 @@ public class EditorTests : GameTest
         World.Run(0.2f);
         Vector3[] vertices = text.canvasRenderer.mesh.vertices;
         for (int i = 0; i < laidOut.Length; i++) Assert.True(vertices[i].y > laidOut[i].y + 1); // every letter has risen
+        World.Run(1);
+        vertices = (Vector3[])text.canvasRenderer.mesh.vertices.Clone();
+        World.Run(0.5f);
+        Assert.Equal(vertices, text.canvasRenderer.mesh.vertices); // one bounce a letter: risen, then still
         NoErrors();
     }
 }

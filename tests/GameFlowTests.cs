@@ -188,7 +188,8 @@ public class GameFlowTests : GameTest
     [Fact]
     public void CollectingAKeySavesItAndReturnsToTheHub()
     {
-        PlayFirstLevel();
+        PlayFirstLevel(); // the first start: no progress saved yet
+        Assert.Equal(0, Progress.totalKeysCollected);
         UnityEngine.InputSystem.InputSystem.Press("<Gamepad>/leftStick", new Vector2(1, 0)); // walks into the key
         for (int i = 0; i < 300 && !Progress.keysCollected[1]; i++) World.Step();
 

@@ -35,10 +35,16 @@ public class MenuTests : GameTest
         Assert.Equal(-20, volume, 3);
 
         UI.shutPauseMenu();
-        Assert.Contains("\"snap\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "..", "Assets", "SaveData.json")));
+        Assert.Contains("\"snap\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.json")));
+        Assert.Contains("\"snap\":true", File.ReadAllText(Path.Combine(Application.dataPath, "SaveData.json"))); // the shipped defaults stay
         GameObject next = Scenes.Start(controls);
         Assert.False(next.GetComponentInChildren<optionsManagement>().ax_ControlTypeSnap);
         Assert.Equal(0.1f, next.GetComponentInChildren<optionsManagement>().ax_CharacterAudioLevel, 3);
+
+        File.Delete(Path.Combine(Application.persistentDataPath, "SaveData.json"));
+        File.Delete(Path.Combine(Application.dataPath, "SaveData.json")); // no settings file at all: the scene's settings
+        Assert.False(Scenes.Start(controls).GetComponentInChildren<optionsManagement>().ax_ControlTypeToggle);
+        NoErrors();
     }
 
     [Fact]
@@ -115,7 +121,7 @@ public class MenuTests : GameTest
         Assert.False(UI.pauseMenu.activeSelf);
         Assert.True(controls.FindActionMap("Player Input").enabled);
         Assert.Contains("<Keyboard>/k", PlayerPrefs.GetString("rebinds"));
-        Assert.True(File.Exists(Path.Combine(Application.dataPath, "SaveData.json")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SaveData.json")));
         NoErrors();
     }
 
@@ -287,6 +293,11 @@ public class MenuTests : GameTest
         World.Run(0.5f);
         Assert.Equal(-550, popup.transform.localPosition.y, 2);
         Assert.Null(GameObject.Find("Text").GetComponent<Text>().text);
+        NoErrors();
+
+        World.Reset(); // a prompt in a scene with no Manager shows no icon and throws nothing
+        Build(() => { var lone = Scenes.Obj("Lone Prompt").AddComponent<tutorialControlPrompt>(); lone.actionToUse = Scenes.Ref(controls, "Action"); return lone.gameObject.AddComponent<SpriteRenderer>(); });
+        World.Step();
         NoErrors();
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input System package: action assets, maps, actions and bindings with overrides,
+// Stand-in for Unity's Input System package: action assets, maps, actions and bindings with overrides and 2D vector composites,
 // PlayerInput routing the controls that the host presses and releases (InputSystem.Press/Release) to the
 // handlers the scene wired to its action events, control schemes, and interactive rebinding.
 using System;
@@ -19,6 +19,8 @@ namespace UnityEngine.InputSystem
 
         public string path { get; set; }
         public string overridePath { get; set; }
+        /// <summary>The direction a part of a 2D vector composite stands for ("Left", "Right", "Up", "Down"); null for others.</summary>
+        public string name { get; set; }
         public string effectivePath => string.IsNullOrEmpty(overridePath) ? path : overridePath;
         public InputBinding(string path) { this.path = path; overridePath = null; }
 
@@ -69,6 +71,9 @@ namespace UnityEngine.InputSystem
         internal InputActionPhase phase = InputActionPhase.Waiting;
         internal object value;
         internal int presses;
+        readonly HashSet<string> heldParts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Vector2> directions = new Dictionary<string, Vector2>(StringComparer.OrdinalIgnoreCase)
+            { ["Left"] = new Vector2(-1, 0), ["Right"] = new Vector2(1, 0), ["Up"] = Vector2.up, ["Down"] = Vector2.down };
 
         public InputAction(string name, params string[] bindingPaths)
         {
@@ -100,6 +105,32 @@ namespace UnityEngine.InputSystem
             bindingList[index] = b;
         }
         public void RemoveBindingOverride(int index) => ApplyBindingOverride(index, null);
+
+        /// <summary>A composite binding (a "2DVector" of keys): its parts follow through With.</summary>
+        public CompositeSyntax AddCompositeBinding(string composite)
+        {
+            bindingList.Add(new InputBinding(composite));
+            return new CompositeSyntax(this);
+        }
+        public struct CompositeSyntax
+        {
+            readonly InputAction action;
+            internal CompositeSyntax(InputAction action) { this.action = action; }
+            public CompositeSyntax With(string name, string path) { action.bindingList.Add(new InputBinding(path) { name = name }); return this; }
+        }
+
+        /// <summary>The composite's value: the sum of the directions of its parts that are held, with the control
+        /// pressed or let go; null when the control is no part of a composite.</summary>
+        internal object CompositeValue(string control, bool pressed)
+        {
+            var parts = bindingList.Where(b => b.name != null).ToList();
+            if (!parts.Any(b => string.Equals(b.effectivePath, control, StringComparison.OrdinalIgnoreCase))) return null;
+            if (pressed) heldParts.Add(control); else heldParts.Remove(control);
+            if (heldParts.Count == 0) return null;
+            Vector2 sum = Vector2.zero;
+            foreach (InputBinding b in parts.Where(b => heldParts.Contains(b.effectivePath))) sum += directions[b.name];
+            return sum;
+        }
 
         public InputActionRebindingExtensions.RebindingOperation PerformInteractiveRebinding(int bindingIndex = -1) =>
             new InputActionRebindingExtensions.RebindingOperation(this, bindingIndex);
@@ -269,7 +300,7 @@ namespace UnityEngine.InputSystem
             }
             foreach (InputAction a in BoundTo(controlPath))
             {
-                a.value = value ?? 1f;
+                a.value = value ?? a.CompositeValue(controlPath, true) ?? 1f;
                 int press = ++a.presses;
                 a.Change(InputActionPhase.Started);
                 if (a.interactions != "Hold") a.Change(InputActionPhase.Performed);
@@ -277,10 +308,16 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        /// <summary>Host side: a control is let go: the actions it holds are canceled.</summary>
+        /// <summary>Host side: a control is let go: the actions it holds are canceled, or a composite with parts
+        /// still held performs with their value.</summary>
         public static void Release(string controlPath)
         {
-            foreach (InputAction a in BoundTo(controlPath)) a.Cancel();
+            foreach (InputAction a in BoundTo(controlPath))
+            {
+                a.value = a.CompositeValue(controlPath, false);
+                if (a.value != null) a.Change(InputActionPhase.Performed);
+                else a.Cancel();
+            }
         }
     }
 

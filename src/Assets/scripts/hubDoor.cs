@@ -34,7 +34,7 @@ public class hubDoor : MonoBehaviour
     {
         if(collision.gameObject.layer==10) //PLAYER LAYER
         {
-            transitionM.loadNewLevel(levelToLoad,transitionManager.TransitionType.Magnet);
+            if (transitionM != null) transitionM.loadNewLevel(levelToLoad,transitionManager.TransitionType.Magnet);
             myDoorTrigger.enabled = false;
         }
     }    

@@ -28,9 +28,9 @@ public class optionsManagement : MonoBehaviour
     public bool ax_ShowParticles = true;
 
     public int ax_BlueColourID = 1;
-    public Color ax_redMagnetColour = new Color(221, 14, 19);
+    public Color ax_redMagnetColour = new Color32(221, 14, 19, 255);
 
-    public Color ax_blueMagnetColour = new Color(15, 142, 190);
+    public Color ax_blueMagnetColour = new Color32(15, 142, 190, 255);
 
     public bool ax_screenShakeOn = true;
 

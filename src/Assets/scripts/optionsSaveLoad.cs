@@ -99,7 +99,7 @@ public class optionsSaveLoad : MonoBehaviour
     }
     void SetPaths()
     {
-        path = Application.dataPath + Path.AltDirectorySeparatorChar + "SaveData.json";
+        path = Application.persistentDataPath + Path.AltDirectorySeparatorChar + "SaveData.json";
     }
 
     public void SaveData()
@@ -117,6 +117,8 @@ public class optionsSaveLoad : MonoBehaviour
 
     public void LoadData()
     {
+        string path = File.Exists(this.path) ? this.path : Application.dataPath + Path.AltDirectorySeparatorChar + "SaveData.json"; //nothing saved yet: the shipped defaults
+        if (!File.Exists(path)) return; //no settings file at all: keep the current settings
         using (StreamReader sr = new StreamReader(path)) //read
         {
             Debug.Log("loading from " + path);

@@ -106,7 +106,7 @@ public class progressSaveLoad : MonoBehaviour
 
     public void LoadData()
     {
-        if(!skipLoading)
+        if(!skipLoading && File.Exists(path)) //no save file before the first key: nothing to load
         {
             using (StreamReader sr = new StreamReader(path)) //read
             {

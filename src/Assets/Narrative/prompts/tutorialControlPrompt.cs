@@ -23,7 +23,7 @@ mySR = GetComponent<SpriteRenderer>();
     {
 
         string currentButton = actionToUse.action.GetBindingDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions);
-        mySR.sprite = buttonFinder.getControllerIcon(currentButton);
+        if (buttonFinder != null) mySR.sprite = buttonFinder.getControllerIcon(currentButton);
     }
 
 

@@ -24,18 +24,17 @@ public class textBounceTest : MonoBehaviour
         myText.ForceMeshUpdate();
         mesh = myText.mesh;
         verticies = mesh.vertices;
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
         for (int i = 0; i < myText.textInfo.characterCount; i++)
         {
             TMP_CharacterInfo c = myText.textInfo.characterInfo[i];
            StartCoroutine(bounceCharacterUp(c));
       
         }
-        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
         mesh.vertices = verticies;
         myText.canvasRenderer.SetMesh(mesh);
         

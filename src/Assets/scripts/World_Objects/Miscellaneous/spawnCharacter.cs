@@ -60,8 +60,7 @@ public class spawnCharacter : MonoBehaviour
 
     void instantiateCharacter(Transform where)
     {
-        Instantiate(theCharacter, where.position, transform.rotation);
-        theCharacter.GetComponent<Carry>().pickupObject();
+        Instantiate(theCharacter, where.position, transform.rotation).GetComponent<Carry>().pickupObject();
     }
 
 

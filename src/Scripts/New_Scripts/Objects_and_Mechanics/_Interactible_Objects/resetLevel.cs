@@ -36,7 +36,7 @@ public class resetLevel : MonoBehaviour
     }
     public void Reset()
     {
-        if (levelManagementScript.currentLevelType == levelManager.Type.Puzzle)
+        if (levelManagementScript != null && levelManagementScript.currentLevelType == levelManager.Type.Puzzle)
         {
             Scene currentScene = SceneManager.GetActiveScene();
 

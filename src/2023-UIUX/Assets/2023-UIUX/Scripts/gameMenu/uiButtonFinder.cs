@@ -66,6 +66,9 @@ public class uiButtonFinder : MonoBehaviour
             case "RB":
             return buttonSprites[14];
 
+            case "Right Trigger":
+            return buttonSprites[16];
+
             case "RT":
             return buttonSprites[16];
 
