@@ -227,6 +227,13 @@ public class MovingTests : GameTest
         belt._flipBeltBack();
         World.Run(0.6f);
         Assert.Equal(3, surface.speed);
+        belt._turnBeltOff();
+        belt._flipBelt(); // an idle belt flipped stays still, and runs flipped when it is turned on
+        World.Run(0.6f);
+        Assert.Equal(0, surface.speed);
+        belt._turnBeltOn();
+        World.Run(0.6f);
+        Assert.Equal(-3, surface.speed);
         NoErrors();
     }
 

@@ -407,6 +407,9 @@ public class RobotTests : GameTest
         Assert.True(magnet.transform.Find("Platform").gameObject.activeSelf);
         Assert.False(magnet.transform.Find("Pickup Radius").gameObject.activeSelf);
         Assert.Equal(0.5f, magnet.transform.localPosition.x, 3);
+        data.stealMagnet = false; // a platform that doesn't steal: still no pickup
+        World.Step();
+        Assert.False(magnet.transform.Find("Pickup Radius").gameObject.activeSelf);
         NoErrors();
     }
 

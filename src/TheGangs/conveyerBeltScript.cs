@@ -120,6 +120,7 @@ public class conveyerBeltScript : MonoBehaviour
         if (!beltFlipped)
         {
             beltFlipped = true;
+            if (!beltOn) return; //a belt that's off keeps still and only remembers its direction
 
             if (changing != null && changing.active)
             {
@@ -138,6 +139,7 @@ public class conveyerBeltScript : MonoBehaviour
         if (beltFlipped)
         {
             beltFlipped = false;
+            if (!beltOn) return; //a belt that's off keeps still and only remembers its direction
 
             if (changing != null && changing.active)
             {
@@ -159,5 +161,6 @@ public class conveyerBeltScript : MonoBehaviour
     private void OnDestroy()
     {
         this.DOKill();
+        changing.Kill();
     }
 }

@@ -239,12 +239,12 @@ public class blockFunctions : MonoBehaviour
             ParticleSystem.ShapeModule impact = impactPS.shape;
             impact.scale = new Vector3(blockWidth/2 + 1, impact.scale.y);
             ParticleSystem.ShapeModule upImpact = upImpactPS.shape;
-            upImpact.scale = new Vector3(blockWidth/2 + 1, impact.scale.y);
+            upImpact.scale = new Vector3(blockWidth/2 + 1, upImpact.scale.y);
             upImpactPSGO.transform.localPosition = new Vector3(0, blockHeight/2f);
             downImpactPSGO.transform.localPosition = new Vector3(0, -(blockHeight / 2f));
 
 
-            myTarget.anchor = new Vector2(0, blockHeight / 2);
+            myTarget.anchor = new Vector2(0, blockHeight / 2f);
             if (hasElectroMagnet == true)
             {
                 electroMagnet.transform.localPosition = new Vector3(0, -(blockHeight / 2f -.5f));

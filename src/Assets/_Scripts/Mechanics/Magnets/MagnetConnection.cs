@@ -73,7 +73,7 @@ public class MagnetConnection : MonoBehaviour
                     myPickUp.SetActive(false);
                 }
 
-                else
+                else if (!currentPanelData.makePlatform)
                 {
                     myPickUp.SetActive(true);
                 }
@@ -200,7 +200,7 @@ public class MagnetConnection : MonoBehaviour
 
             if(tempCurrentPanelData.constrainPositionInRange)
             {
-                localMagnetPos.x = Mathf.Clamp(transform.localPosition.x, tempCurrentPanelData.positionRange.x, tempCurrentPanelData.positionRange.y);
+                localMagnetPos.x = Mathf.Clamp(localMagnetPos.x, tempCurrentPanelData.positionRange.x, tempCurrentPanelData.positionRange.y);
             }
 
             //Deal with mighty

@@ -185,6 +185,7 @@ public class MagnetDestroy : MonoBehaviour
             if(!mightyMagnet)
             {
                 dead = true;
+                deathTimerTween.Kill(); //a pending squash dies with it
                 onDeath(false);
             }
         }
@@ -222,7 +223,7 @@ public class MagnetDestroy : MonoBehaviour
             disintegrateSFX.Play();
         }
 
-        confirmKillTween = DOTween.To(() => timeSinceDeath, x => timeSinceDeath = x, timeUntilReload, 1f)
+        confirmKillTween = DOTween.To(() => timeSinceDeath, x => timeSinceDeath = x, 1f, timeUntilReload)
                     .OnComplete(() => respawnMagnet());
     }
 

@@ -172,11 +172,11 @@ public class PanelColour : MonoBehaviour
                 {
                     if (iAmRed == true)
                     {
-                        axSymbol.sprite = spriteMinus;
+                        if (axSymbol != null) axSymbol.sprite = spriteMinus;
                     }
                     else
                     {
-                        axSymbol.sprite = spritePlus;
+                        if (axSymbol != null) axSymbol.sprite = spritePlus;
                     }
                     iAmRedOverride = !iAmRed;
                 }
@@ -184,11 +184,11 @@ public class PanelColour : MonoBehaviour
                 {
                     if (iAmRed == true)
                     {
-                        axSymbol.sprite = spritePlus;
+                        if (axSymbol != null) axSymbol.sprite = spritePlus;
                     }
                     else
                     {
-                        axSymbol.sprite = spriteMinus;
+                        if (axSymbol != null) axSymbol.sprite = spriteMinus;
                     }
                     iAmRedOverride = iAmRed;
                 }

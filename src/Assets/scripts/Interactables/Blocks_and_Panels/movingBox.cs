@@ -312,6 +312,7 @@ public class movingBox : MonoBehaviour
 	private void OnDestroy()
 	{
 		S.Kill();
+		curentTween.Kill();
 	}
 
 	private void OnDrawGizmos()

@@ -11,6 +11,11 @@ public class movingBoxData : MonoBehaviour
     [SerializeField] bool autoMove;
     [SerializeField] public float autoMoveSpeed = 0.1f;
 
+    private void Start()
+    {
+        if (autoMove == false) lastPosition = objectThatMoves.transform.position; //no false jump on the first step
+    }
+
     private void FixedUpdate()
     {
         if (autoMove == false)

@@ -42,7 +42,7 @@ public class panelFieldSFX : MonoBehaviour
                     humSFX.Play();
                 }
            }
-           else
+           else if (!humSFXFadeOut.IsActive()) //one fade at a time
            {
                humSFXFadeOut = humSFX.DOFade(0, .2f).OnComplete(()=> {
                     humSFX.Stop();

@@ -141,8 +141,8 @@ public class PanelFunctions : MonoBehaviour
         {
             if(fieldRisesWithObject || fieldCanBeBlocked)
             {
-                leftRayOrigin = transform.position + transform.right * (panelWidth / 2 - 0.2f);
-                rightRayOrigin = transform.position - transform.right * (panelWidth / 2 - 0.2f);
+                leftRayOrigin = transform.position + transform.right * (panelWidth / 2f - 0.2f);
+                rightRayOrigin = transform.position - transform.right * (panelWidth / 2f - 0.2f);
                 middleRayOrigin = transform.position;
 
                 RaycastHit2D hitLeft = Physics2D.Raycast(leftRayOrigin, -transform.up, (float)panelHeight, canBlockMField);
@@ -196,7 +196,7 @@ public class PanelFunctions : MonoBehaviour
 
     public void linkPanelHeight(Vector3 height)
     {
-        float distance = Mathf.Abs(transform.position.y + (transform.up.y * 0.5f) - height.y);
+        float distance = Mathf.Abs(Vector3.Dot(transform.position + (transform.up * 0.5f) - height, transform.up));
 
         panelHeightVector = new Vector2(0, -distance);
         SetFalloff(panelHeightVector, true);
@@ -452,8 +452,8 @@ public class PanelFunctions : MonoBehaviour
             Gizmos.color = Color.cyan;
         }
 
-        leftRayOrigin = transform.position + transform.right * (panelWidth / 2 - 0.2f);
-        rightRayOrigin = transform.position - transform.right * (panelWidth / 2 - 0.2f);
+        leftRayOrigin = transform.position + transform.right * (panelWidth / 2f - 0.2f);
+        rightRayOrigin = transform.position - transform.right * (panelWidth / 2f - 0.2f);
         Gizmos.DrawLine(leftRayOrigin, leftRayOrigin + -transform.up * (float)panelHeight);
         Gizmos.DrawLine(rightRayOrigin, rightRayOrigin + -transform.up * (float)panelHeight);
 
