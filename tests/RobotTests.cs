@@ -161,6 +161,13 @@ public class RobotTests : GameTest
         Assert.Equal(0, pull.transform.position.y, 3);
         Assert.Equal(1, off);
         Assert.False(Carry.carryingAnObject);
+
+        World.Run(1.2f);
+        PickUp(); // let go before it is down: it only rises
+        Carry.dropObject();
+        World.Run(0.4f);
+        Assert.Equal(0, pull.transform.position.y, 3);
+        Assert.Equal(new[] { 1, 2 }, new[] { on, off });
         NoErrors();
     }
 

@@ -62,7 +62,7 @@ public class drillTrigger : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        hittingABox = false;
+        if (collision.gameObject.layer == 12 || collision.gameObject.layer == 13) hittingABox = false;
     }
 
     [ButtonMethod]

@@ -104,6 +104,7 @@ public class laserReceiveOrb : MonoBehaviour
         {
             foreach (ConnectMe cM in connectedObject)
             {
+                if (cM == null) continue; //an empty slot
                 if (startOn == true)
                 {
                     cM.toggleObjectOff();
@@ -144,6 +145,7 @@ public class laserReceiveOrb : MonoBehaviour
         {
             foreach (ConnectMe cM in connectedObject)
             {
+                if (cM == null) continue; //an empty slot
                 if (startOn == true)
                 {
                     cM.toggleObjectOn();

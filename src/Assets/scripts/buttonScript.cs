@@ -58,6 +58,7 @@ public class buttonScript : MonoBehaviour
         {
             if (buttonIsUp == true)
             {
+                buttonTransform.DOKill(); //one press at a time
                 buttonTransform.DOLocalMoveY(-pressDistance, pressSpeed).SetEase(pressEase).OnComplete(pressFinished);
             }
         }

@@ -166,6 +166,7 @@ public class buttonsScript : MonoBehaviour
     void clickButtonDown()
     {
         pushSFX.Play();
+        buttonTween.Kill(); //stop the last lift
         buttonTween = transform.DOLocalMoveY(-clickDistance, clickSpeed).SetEase(clickEase).OnComplete(clickFinished);
     }
 

@@ -26,7 +26,7 @@ public class leverTriggerScript : MonoBehaviour
     void Start()
     {
         flipped = myOptions.flipped;
-        var angle = myOptions.transform.eulerAngles.z;
+        var angle = Mathf.Round(myOptions.transform.eulerAngles.z); //whole degrees: a quarter turn may read back a hair off
         if (angle == 90)
         {
             vertical = true;

@@ -30,6 +30,7 @@ public class pullswitchScript : MonoBehaviour
     {
         mySR.sortingLayerName = "Character";
         mySR.sortingOrder = 2;
+        myRB.DOKill(); //stop rising
         myRB.DOMoveY(originalHeight - distanceToDrop, speedToDrop).SetEase(outEaseType).OnComplete(() => {switchTurnedOn();});
     }
 
@@ -37,6 +38,7 @@ public class pullswitchScript : MonoBehaviour
     {
         mySR.sortingLayerName = "Behind Floor Objects";
         mySR.sortingOrder = 0;
+        myRB.DOKill(); //stop dropping
         myRB.DOMoveY(originalHeight, speedToRise).SetEase(inEaseType).OnComplete(() => {switchTurnedOff();});
     }
 

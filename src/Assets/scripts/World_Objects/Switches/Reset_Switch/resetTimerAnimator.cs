@@ -40,7 +40,7 @@ public class resetTimerAnimator : MonoBehaviour
     public void animateUp()
     {
         shouldAnimate = false;
-
+        progress = 0;
         myAnim.SetFloat("animationProgress", 0);
         shouldAnimate = true;
         countingUp = true;

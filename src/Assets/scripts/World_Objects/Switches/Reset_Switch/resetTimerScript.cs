@@ -70,7 +70,7 @@ public class resetTimerScript : MonoBehaviour
     void startTimer()
     {
         resetting = true;
-
+        resetTimerTween.Kill(); //one count at a time
         resetTimer = 0;
 
         if (countingDown == true)

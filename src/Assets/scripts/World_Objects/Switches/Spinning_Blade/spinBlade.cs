@@ -71,6 +71,7 @@ public class spinBlade : MonoBehaviour
 
             rotateSpeed = rotateSpeedNormal;
             beyondLimits = false;
+            pushed = false; //upright again: it can be pushed again
         }
         else
         {

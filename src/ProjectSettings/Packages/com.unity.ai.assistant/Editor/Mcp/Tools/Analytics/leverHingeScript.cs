@@ -43,7 +43,7 @@ public class leverHingeScript : MonoBehaviour
 
     private void Start()
     {
-        var angle = myOptions.transform.eulerAngles.z;
+        var angle = Mathf.Round(myOptions.transform.eulerAngles.z); //whole degrees: a quarter turn may read back a hair off
 
 
         if (angle == 90)
