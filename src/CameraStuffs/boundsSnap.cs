@@ -17,14 +17,10 @@ public class boundsSnap : MonoBehaviour
     [ButtonMethod(ButtonMethodDrawOrder.AfterInspector)]
     public void snapCameraBounds()
     {
-        int j = 0;
         Vector2[] point = polygon.GetPath(0);
-        for (long i = 0; i < point.Length; i++)
+        for (int i = 0; i < point.Length; i++)
         {
-            j++;
-
-            Vector2 posb = point[((int)i)];
-            point[((int)i)] = new Vector2(Mathf.RoundToInt(posb.x), Mathf.RoundToInt(posb.y));
+            point[i] = new Vector2(Mathf.RoundToInt(point[i].x), Mathf.RoundToInt(point[i].y));
         }
 
         point[3] = new Vector2(point[0].x, point[2].y);

@@ -34,9 +34,9 @@ public class keyScript : MonoBehaviour
     {
         if(!overrideKeyID)
         {
-            string firstString = SceneManager.GetActiveScene().name;
-            string lastChart = firstString.Substring(firstString.Length-1);
-            keyID = int.Parse(lastChart);
+            string sceneName = SceneManager.GetActiveScene().name;
+            string lastChar = sceneName.Substring(sceneName.Length-1);
+            keyID = int.Parse(lastChar);
         }    
 
         if (GameObject.FindGameObjectWithTag("Manager") != null)

@@ -241,18 +241,18 @@ public class rebindControl : MonoBehaviour
         if(bindingIndex == 0)
         {
             pi = GameObject.FindGameObjectWithTag("Player").GetComponentInChildren<PlayerInput>();
-            string string1 = null;
+            string bindingName = null;
             
             if(pi.currentControlScheme == "Gamepad")
             {
-                string1 = actionToBind.action.GetBindingDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions);
+                bindingName = actionToBind.action.GetBindingDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions);
             }
             else
             {
-                string1 = actionToBind.action.bindings[bindingIndex].ToDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions);
+                bindingName = actionToBind.action.bindings[bindingIndex].ToDisplayString(InputBinding.DisplayStringOptions.DontIncludeInteractions);
             }
             
-            button.image.sprite = buttonFinder.getControllerIcon(string1);
+            button.image.sprite = buttonFinder.getControllerIcon(bindingName);
         }
         else
         {
