@@ -36,8 +36,8 @@ public class conveyerBeltOptions : MonoBehaviour
                 mySR.size = new Vector2(beltSize, 1);
                 mySurfaceCollider.size = new Vector2(beltSize, 1);
 
-                leftCap.transform.localPosition = new Vector3(-((float)beltSize / 2f) - .5f, 0, 0);
-                rightCap.transform.localPosition= new Vector3((float)beltSize / 2f + .5f, 0, 0);
+                leftCap.transform.localPosition = new Vector3(-(beltSize / 2f) - .5f, 0, 0);
+                rightCap.transform.localPosition= new Vector3(beltSize / 2f + .5f, 0, 0);
 
                 myScript.startingBeltSpeed = startingSpeed;
                 myScript.beltSpeed = startingSpeed;

@@ -58,7 +58,7 @@ public class blockFunctions : MonoBehaviour
 
 
     /// ///////////////////////////////// Set Horizontal Values //////////////////////////////////////////////////////////////////////////////////
-    public void makeBlockHorizonta()
+    public void makeBlockHorizontal()
     {
         currentBlockType = Type.Horizontal;
         blockType = Type.Horizontal;
@@ -175,7 +175,7 @@ public class blockFunctions : MonoBehaviour
         {
             if (blockType == Type.Horizontal)
             {
-                makeBlockHorizonta();
+                makeBlockHorizontal();
             }
 
             if (blockType == Type.Vertical)
@@ -234,8 +234,8 @@ public class blockFunctions : MonoBehaviour
             squishableBR.offset = -impactOffset;
             platformBR.size = new Vector2(blockWidth - .3f, 1);
             squishableBR.size = new Vector2(blockWidth - .3f, 1);
-            ParticleSystem.ShapeModule sparse = sparklePS.shape;
-            sparse.scale = new Vector3(blockWidth, blockHeight);
+            ParticleSystem.ShapeModule sparkle = sparklePS.shape;
+            sparkle.scale = new Vector3(blockWidth, blockHeight);
             ParticleSystem.ShapeModule impact = impactPS.shape;
             impact.scale = new Vector3(blockWidth/2 + 1, impact.scale.y);
             ParticleSystem.ShapeModule upImpact = upImpactPS.shape;

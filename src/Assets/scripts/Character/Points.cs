@@ -30,7 +30,7 @@ namespace Character
 
             for (int i = 0; i < numberOfPoints; i++)
             {
-                points[i] = Instantiate(pointPrefab, transform.position, Quaternion.identity) as GameObject;
+                points[i] = Instantiate(pointPrefab, transform.position, Quaternion.identity);
                 points[i].transform.parent = throwScript.trajectoryStartingPoint;
             }
         }

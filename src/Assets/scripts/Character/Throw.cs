@@ -697,7 +697,7 @@ namespace Character
 
         public void OnControlsChange(UnityEngine.InputSystem.PlayerInput pi)
         {
-            usingGamepad = pi.currentControlScheme.Equals("Gamepad") ? true : false;
+            usingGamepad = pi.currentControlScheme.Equals("Gamepad");
             GameObject manager = GameObject.FindGameObjectWithTag("Manager");
             if (manager != null)
             {

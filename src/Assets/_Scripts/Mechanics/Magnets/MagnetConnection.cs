@@ -164,22 +164,20 @@ public class MagnetConnection : MonoBehaviour
 
     private void takeConnectionData()
     {
-        PanelConnectionData tempCurrentPanelData = targetObject.GetComponent<PanelConnectionData>();
+        currentPanelData = targetObject.GetComponent<PanelConnectionData>();
 
-        currentPanelData = tempCurrentPanelData;
-
-        tempCurrentPanelData.connectMagnet(this);
+        currentPanelData.connectMagnet(this);
 
         //Position
         //If we need a pre-designated point
-        if (tempCurrentPanelData.forcePositionOnPanel || tempCurrentPanelData.forceDistanceFromPanel || tempCurrentPanelData.constrainPositionInRange)
+        if (currentPanelData.forcePositionOnPanel || currentPanelData.forceDistanceFromPanel || currentPanelData.constrainPositionInRange)
         {
             Vector2 localMagnetPos;
 
             //Flat Position
-            if(tempCurrentPanelData.forcePositionOnPanel)
+            if(currentPanelData.forcePositionOnPanel)
             {
-                localMagnetPos.x = tempCurrentPanelData.connectionPointPosition;
+                localMagnetPos.x = currentPanelData.connectionPointPosition;
             }
 
             else
@@ -188,9 +186,9 @@ public class MagnetConnection : MonoBehaviour
             }
 
             //Depth Position
-            if(tempCurrentPanelData.forceDistanceFromPanel)
+            if(currentPanelData.forceDistanceFromPanel)
             {
-                localMagnetPos.y = tempCurrentPanelData.connectionPointDistance;
+                localMagnetPos.y = currentPanelData.connectionPointDistance;
             }
 
             else
@@ -198,9 +196,9 @@ public class MagnetConnection : MonoBehaviour
                 localMagnetPos.y = transform.localPosition.y;
             }
 
-            if(tempCurrentPanelData.constrainPositionInRange)
+            if(currentPanelData.constrainPositionInRange)
             {
-                localMagnetPos.x = Mathf.Clamp(localMagnetPos.x, tempCurrentPanelData.positionRange.x, tempCurrentPanelData.positionRange.y);
+                localMagnetPos.x = Mathf.Clamp(localMagnetPos.x, currentPanelData.positionRange.x, currentPanelData.positionRange.y);
             }
 
             //Deal with mighty
@@ -209,26 +207,26 @@ public class MagnetConnection : MonoBehaviour
                 localMagnetPos.y = localMagnetPos.y - mightyOffset;
             }
 
-            transform.localPosition = new Vector2(localMagnetPos.x, localMagnetPos.y);
+            transform.localPosition = localMagnetPos;
         }
 
         //Rotation
         //Force to Rotation
-        if (tempCurrentPanelData.forceRotation)
+        if (currentPanelData.forceRotation)
         {
             myRB.freezeRotation = true;
             forceRotation = true;
         }
 
         //Force to Nearest 90
-        if (tempCurrentPanelData.forceRotateToNearest90)
+        if (currentPanelData.forceRotateToNearest90)
         {
             float forceZ = Mathf.Round(transform.eulerAngles.z / 90) * 90;
             transform.rotation = Quaternion.Euler(0, 0, forceZ);
         }
 
         //If magnet steal is true :o
-        if (tempCurrentPanelData.stealMagnet)
+        if (currentPanelData.stealMagnet)
         {
             if (attractScript.beingHeld)
             {
@@ -239,7 +237,7 @@ public class MagnetConnection : MonoBehaviour
         }
 
         //If Platform Needs Enabling
-        if (tempCurrentPanelData.makePlatform)
+        if (currentPanelData.makePlatform)
         {
             myPlatform.SetActive(true);
 
@@ -251,7 +249,7 @@ public class MagnetConnection : MonoBehaviour
             myPickUp.SetActive(false);
         }
 
-        if(tempCurrentPanelData.mightyMagnet)
+        if(currentPanelData.mightyMagnet)
         {
             gameObject.layer = 15;
         }
@@ -259,7 +257,7 @@ public class MagnetConnection : MonoBehaviour
         else
         {
             //Not mighty, but will block player movement
-            connectedCollider = tempCurrentPanelData.panelCollider;
+            connectedCollider = currentPanelData.panelCollider;
 
             //Ignore collisions with the connected panel
             Physics2D.IgnoreCollision(connectedCollider, GetComponent<Collider2D>());

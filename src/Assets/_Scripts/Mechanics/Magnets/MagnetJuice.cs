@@ -110,7 +110,7 @@ public class MagnetJuice : MonoBehaviour
         {
             if (attractedSqueeze != null)
             {
-                StopCoroutine(attractedSqueeze);;
+                StopCoroutine(attractedSqueeze);
             }
 
             myFlash.Flash();

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using Vector2 = UnityEngine.Vector2;
-using Transform = UnityEngine.Transform;
-using Vector3 = UnityEngine.Vector3;
-using GameObject = UnityEngine.GameObject;
 
 public class PanelConnectionData : MonoBehaviour
 {

@@ -2,28 +2,12 @@ using UnityEngine;
 using UnityEngine.Experimental.Rendering;
 using System.Reflection;
 using UnityEngine.UI;
-using Application = UnityEngine.Application;
 using UnityEngine.Rendering;
 
 
-using Material = UnityEngine.Material;
-using Transform = UnityEngine.Transform;
-using ParticleSystem = UnityEngine.ParticleSystem;
-using Vector2 = UnityEngine.Vector2;
-using Vector3 = UnityEngine.Vector3;
-using Gradient = UnityEngine.Gradient;
-using Color = UnityEngine.Color;
-using WaitForSeconds = UnityEngine.WaitForSeconds;
 using Light2D = UnityEngine.Experimental.Rendering.Universal.Light2D;
 using IEnumerator = System.Collections.IEnumerator;
-using Coroutine = UnityEngine.Coroutine;
-using GameObject = UnityEngine.GameObject;
-using SpriteRenderer = UnityEngine.SpriteRenderer;
-using AudioSource = UnityEngine.AudioSource;
-using SortingGroup = UnityEngine.Rendering.SortingGroup;
 using UnityEvent = UnityEngine.Events.UnityEvent;
-using RaycastHit2D = UnityEngine.RaycastHit2D;
-using LayerMask = UnityEngine.LayerMask;
 using ColorOverLifetimeModule = UnityEngine.ParticleSystem.ColorOverLifetimeModule;
 
 public class PanelFunctions : MonoBehaviour
@@ -145,9 +129,9 @@ public class PanelFunctions : MonoBehaviour
                 rightRayOrigin = transform.position - transform.right * (panelWidth / 2f - 0.2f);
                 middleRayOrigin = transform.position;
 
-                RaycastHit2D hitLeft = Physics2D.Raycast(leftRayOrigin, -transform.up, (float)panelHeight, canBlockMField);
-                RaycastHit2D hitRight = Physics2D.Raycast(rightRayOrigin, -transform.up, (float)panelHeight, canBlockMField);
-                RaycastHit2D hitMiddle = Physics2D.Raycast(middleRayOrigin, -transform.up, (float)panelHeight, canBlockMField);
+                RaycastHit2D hitLeft = Physics2D.Raycast(leftRayOrigin, -transform.up, panelHeight, canBlockMField);
+                RaycastHit2D hitRight = Physics2D.Raycast(rightRayOrigin, -transform.up, panelHeight, canBlockMField);
+                RaycastHit2D hitMiddle = Physics2D.Raycast(middleRayOrigin, -transform.up, panelHeight, canBlockMField);
 
                 if(hitLeft.collider && hitRight.collider && hitMiddle.collider)
                 {
@@ -436,7 +420,7 @@ public class PanelFunctions : MonoBehaviour
         Gizmos.color = Color.cyan;
         middleRayOrigin = transform.position;
 
-        Gizmos.DrawLine(middleRayOrigin, middleRayOrigin + -transform.up * (float)panelHeight);
+        Gizmos.DrawLine(middleRayOrigin, middleRayOrigin + -transform.up * panelHeight);
 
        
     }
@@ -454,8 +438,8 @@ public class PanelFunctions : MonoBehaviour
 
         leftRayOrigin = transform.position + transform.right * (panelWidth / 2f - 0.2f);
         rightRayOrigin = transform.position - transform.right * (panelWidth / 2f - 0.2f);
-        Gizmos.DrawLine(leftRayOrigin, leftRayOrigin + -transform.up * (float)panelHeight);
-        Gizmos.DrawLine(rightRayOrigin, rightRayOrigin + -transform.up * (float)panelHeight);
+        Gizmos.DrawLine(leftRayOrigin, leftRayOrigin + -transform.up * panelHeight);
+        Gizmos.DrawLine(rightRayOrigin, rightRayOrigin + -transform.up * panelHeight);
 
     }
 

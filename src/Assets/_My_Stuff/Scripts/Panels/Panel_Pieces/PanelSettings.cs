@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
-using Transform = UnityEngine.Transform;
-using Vector3 = UnityEngine.Vector3;
 
 [ExecuteInEditMode]
 public class PanelSettings : MonoBehaviour
