@@ -45,7 +45,7 @@ public class drillBitOptions : MonoBehaviour
 
     private void OnValidate()
     {
-        if (angle < directions.Length) transform.eulerAngles = new Vector3(0, 0, directions[angle]); //new: no directions yet
+        if (angle < directions.Length) transform.eulerAngles = new Vector3(0, 0, directions[angle]); //a new drill bit has no directions yet
 
         validated = true;
 

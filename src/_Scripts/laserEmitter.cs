@@ -169,7 +169,7 @@ public class laserEmitter : MonoBehaviour
         //-----------
         if (thisIsAMirror == true)
         {
-            mirrorHitWithLaser = Physics2D.CircleCast((Vector2)detectionPoint.position, mirrorRayRadius, Vector2.zero, 0f, laserLayer);
+            mirrorHitWithLaser = Physics2D.CircleCast(detectionPoint.position, mirrorRayRadius, Vector2.zero, 0f, laserLayer);
 
             if (mirrorHitWithLaser != mirrorHitWithLaserCheck)
             {

@@ -28,7 +28,7 @@ public class laserRec : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector2 size = new Vector3(myBox.size.x + 0.2f, myBox.size.y + 0.2f);
+        Vector2 size = new Vector2(myBox.size.x + 0.2f, myBox.size.y + 0.2f);
         RaycastHit2D[] boxHit = Physics2D.BoxCastAll(transform.position, size, 0, Vector2.zero, 0, laserLayer);
 
         numberOfLasersHitting = boxHit.Length;

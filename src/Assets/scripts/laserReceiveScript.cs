@@ -42,7 +42,7 @@ public class laserReceiveScript : MonoBehaviour
 
     void Update()
     {
-        Vector2 boxSize = new Vector3(((myCircle.radius * 2) + 0.2f), ((myCircle.radius * 2) + 0.2f));
+        Vector2 boxSize = new Vector2(((myCircle.radius * 2) + 0.2f), ((myCircle.radius * 2) + 0.2f));
 
         RaycastHit2D[] hit = Physics2D.BoxCastAll(transform.position, boxSize, 0f, Vector2.zero, 0f, laserLayer);
 

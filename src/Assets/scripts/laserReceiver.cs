@@ -50,7 +50,7 @@ public class laserReceiver : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector2 boxSize = new Vector3(myBox.size.x + 0.2f, myBox.size.y + 0.2f);
+        Vector2 boxSize = new Vector2(myBox.size.x + 0.2f, myBox.size.y + 0.2f);
         RaycastHit2D[] hit = Physics2D.BoxCastAll(transform.position, boxSize, 0f, Vector2.zero, 0f, laserLayer);
         numberOfLasersHitting = hit.Length;
 

@@ -18,15 +18,11 @@ private spinSwitch mySwitch;
 
     void OnCollisionEnter2D (Collision2D collision)
     {
-        var collisionObject = collision.gameObject;
-        var collisionLayer = collisionObject.layer;
         mySwitch.flipBlade(bladeID, collision.relativeVelocity.magnitude);
     }
     
     void OnCollisionExit2D (Collision2D collision)
     {
-        var collisionObject = collision.gameObject;
-        var collisionLayer = collisionObject.layer;
     }
     
  

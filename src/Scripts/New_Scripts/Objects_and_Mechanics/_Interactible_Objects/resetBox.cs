@@ -18,8 +18,7 @@ public class resetBox : MonoBehaviour
     void Start()
     {
         myTimer = GetComponentInChildren<resetTimer>();
-        float millisecondsBeforeReset = timeBeforeReset;
-        myTimer.animationSpeed = 1/millisecondsBeforeReset;
+        myTimer.animationSpeed = 1/timeBeforeReset;
     }
 
 

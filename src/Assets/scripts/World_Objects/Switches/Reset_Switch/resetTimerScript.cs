@@ -82,7 +82,7 @@ public class resetTimerScript : MonoBehaviour
             myAnim.animateUp();
         }
 
-        resetTimerTween = DOTween.To(() => resetTimer, x => resetTimer = x, resetTimer + 10, timeBeforeReset).OnComplete(finishReset); ;
+        resetTimerTween = DOTween.To(() => resetTimer, x => resetTimer = x, resetTimer + 10, timeBeforeReset).OnComplete(finishReset);
 
 
     }
